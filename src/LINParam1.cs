@@ -1,0 +1,13 @@
+using System.IO.Ports;
+
+namespace DeCoderLibrary
+{
+    /// <summary>
+    /// Has no fields yet; it exists so that LIN has a parameter type like the other buses.
+    /// </summary>
+    public class LINParam1
+    {
+
+    }
+
+}
