@@ -86,13 +86,13 @@ namespace DeCoderLibrary
         {
             if (IsNull()) return;
 
-            if (dpubchannelType.analog == m_decod.m_Param.cTypech0)
+            if (dpubchannelType.Analog == m_decod.m_Param.cTypech0)
             {
                 if (m_decod.pDcompress01.Dcompress.Count > 0) FunInlineToScreenPixel(m_decod.pDcompress01.Dcompress);       //模拟ch0
             }
             else if (dpubchannelType.digital == m_decod.m_Param.cTypech0)
             {
-                if (OSCSeries.OSC_03x == m_decod.m_Param.series)
+                if (OSCSeries.OSC_482 == m_decod.m_Param.series)
                 {
                     if ((m_decod.m_Param.bchannelch0 & 0x10) != 0)     //数字通道0的00
                     {
@@ -142,14 +142,14 @@ namespace DeCoderLibrary
 
             // Channel 1 is handled after channel 0, and each ch1 branch returns once its buffer is
             // mapped.
-            if (dpubchannelType.analog == m_decod.m_Param.cTypech1)
+            if (dpubchannelType.Analog == m_decod.m_Param.cTypech1)
             {
                 if (m_decod.pDcompress11.Dcompress.Count > 0) FunInlineToScreenPixel(m_decod.pDcompress11.Dcompress);//模拟ch1
                 return;
             }
             else if (dpubchannelType.digital == m_decod.m_Param.cTypech1)
             {
-                if (OSCSeries.OSC_03x == m_decod.m_Param.series)
+                if (OSCSeries.OSC_482 == m_decod.m_Param.series)
                 {
                     if ((m_decod.m_Param.bchannelch1 & 0x10) != 0)     //数字通道1的00
                     {
@@ -641,6 +641,7 @@ namespace DeCoderLibrary
         }
         public void _setParams(dpubGloble.DecodingMode _mode, int _index, Object _obj)
         {
+            NewDecoding(_mode);
             m_decoding.setParams(_mode, _index, _obj);
         }
         #endregion
@@ -887,9 +888,10 @@ namespace DeCoderLibrary
         public void _ExecuteDecoding(dpubGloble.DecodingMode _mode)
         {
             if (IsNull()) return;
-            m_decoding._setpDecod(m_decod);
             NewDecoding(_mode);
+            m_decoding._setpDecod(m_decod);
             PretreatmentDecoding(_mode);         //预处理
+            m_decod.m_Result._initResult(_mode);
             m_decoding._DecodAction();
         }
         #endregion

@@ -15,6 +15,7 @@ namespace DeCoderLibrary
         public byte BitSor;            /* 计算位组成，大小端 */
         public byte PotentialEnergy;     /* TXD电平 */
         public byte DatabitsInvert;      /* 数据位求反 */
+        public int CurrentFreq;          //采样频率 Hz
 
     }
 }

@@ -5,7 +5,7 @@ namespace DeCoderLibrary
     /// <summary>
     /// Plain holder of CAN decode options, each stored as a single byte.
     /// </summary>
-    public class CANParam1
+    public class CANParam
     {
         public byte SdLine;             /* 信号线，高低 */
         public byte DataType;           /* 数据类型，Toty */

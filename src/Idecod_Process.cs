@@ -1,0 +1,7 @@
+namespace DeCoderLibrary
+{
+    /*总线解码的基类*/
+    public class Idecod_Process : IdecodChannelsSubsection_Alignment_Glitch
+    {
+    }
+}

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+
+namespace DeCoderLibrary.Tests
+{
+    // Builds sample captures of frames by each bus's rules.
+    public static class Captures
+    {
+        public static List<int> Bits(int value, int count, bool msbFirst = true)
+        {
+            List<int> bits = new List<int>();
+            for (int k = 0; k < count; k++)
+            {
+                int shift = msbFirst ? count - 1 - k : k;
+                bits.Add((value >> shift) & 1);
+            }
+            return bits;
+        }
+
+        public static List<int> Repeat(int level, int count)
+        {
+            List<int> bits = new List<int>();
+            for (int k = 0; k < count; k++) bits.Add(level);
+            return bits;
+        }
+
+        // A standard CAN frame as bus levels (0 dominant): stuffed SOF..CRC, delimiters, ACK low, EOF.
+        public static List<int> CanFrame(int id, int[] data, bool remote = false, int dlc = -1)
+        {
+            List<int> raw = new List<int> { 0 };
+            raw.AddRange(Bits(id, 11));
+            raw.AddRange(new[] { remote ? 1 : 0, 0, 0 });
+            raw.AddRange(Bits(dlc < 0 ? data.Length : dlc, 4));
+            if (!remote)
+            {
+                foreach (int b in data) raw.AddRange(Bits(b, 8));
+            }
+            int crc = 0;
+            foreach (int bit in raw)
+            {
+                int next = bit ^ ((crc >> 14) & 1);
+                crc = (crc << 1) & 0x7FFF;
+                if (next == 1) crc ^= 0x4599;
+            }
+            raw.AddRange(Bits(crc, 15));
+            List<int> frame = new List<int>();
+            int run = 0;
+            int last = -1;
+            foreach (int bit in raw)
+            {
+                frame.Add(bit);
+                run = bit == last ? run + 1 : 1;
+                last = bit;
+                if (run == 5)
+                {
+                    frame.Add(1 - bit);
+                    last = 1 - bit;
+                    run = 1;
+                }
+            }
+            frame.AddRange(new[] { 1, 0, 1 });
+            frame.AddRange(Repeat(1, 7));
+            return frame;
+        }
+
+        // A LIN frame: break, delimiter, sync 0x55, protected identifier and data bytes.
+        public static List<int> LinFrame(int id, int[] data)
+        {
+            List<int> bits = Repeat(0, 13);
+            bits.Add(1);
+            int p0 = (id ^ (id >> 1) ^ (id >> 2) ^ (id >> 4)) & 1;
+            int p1 = ~((id >> 1) ^ (id >> 3) ^ (id >> 4) ^ (id >> 5)) & 1;
+            bits.AddRange(UartByte(0x55));
+            bits.AddRange(UartByte(id | (p0 << 6) | (p1 << 7)));
+            foreach (int b in data) bits.AddRange(UartByte(b));
+            return bits;
+        }
+
+        public static List<int> UartByte(int value)
+        {
+            List<int> bits = new List<int> { 0 };
+            bits.AddRange(Bits(value, 8, false));
+            bits.Add(1);
+            return bits;
+        }
+
+        public static List<byte> Samples(List<int> bits, int perBit)
+        {
+            List<byte> samples = new List<byte>();
+            foreach (int bit in bits)
+            {
+                for (int k = 0; k < perBit; k++) samples.Add((byte)bit);
+            }
+            return samples;
+        }
+
+        // 0/1 samples as analog bytes, with a small ripple on both levels.
+        public static List<byte> Analog(List<byte> digital, byte low, byte high)
+        {
+            List<byte> samples = new List<byte>();
+            for (int k = 0; k < digital.Count; k++)
+            {
+                samples.Add((byte)((digital[k] == 1 ? high : low) + k % 3));
+            }
+            return samples;
+        }
+
+        public static List<byte> Invert(List<byte> samples)
+        {
+            return samples.ConvertAll(s => (byte)(1 - s));
+        }
+    }
+}
