@@ -32,7 +32,7 @@ namespace DeCoderLibrary.Tests
             bus.IdecodChannelsUnionSetIdecodBusResult(result);
             bus.IdeodChannelsUnionAction();
             bus.IdecodChannelsSubsectionAction();
-            bus.IdecodChannelsSubToScreenPixel(100, 1000);
+            bus.IdecodChannelsSubToScreenPixel(100, 400);
             bus.IdecodChannelsSubsectionAlignmentGlitchAction(glitch, 3, 0.05f, p);
             if (bus is Idecod_CANBUS)
             {
@@ -42,7 +42,7 @@ namespace DeCoderLibrary.Tests
             {
                 ((Idecod_LINBUS)bus)._ExecuteDecod(new List<IdecodChannelName> { IdecodChannelName.chA });
             }
-            bus.IdecodChannelsSubsectionToScreenPixelAgreement(100, 1000);
+            bus.IdecodChannelsSubsectionToScreenPixelAgreement(100, 400);
             return result;
         }
 
@@ -71,6 +71,119 @@ namespace DeCoderLibrary.Tests
             Assert.Equal(2, frame.std_dlc_val);
             Assert.Equal(new List<int> { 0x11, 0x22 }, frame.data_val);
             Assert.Equal(200, frame.s_start);
+        }
+
+        [Fact]
+        public void MappingMarksRunsAndFieldsInsideTheWindow()
+        {
+            Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false,
+                CanLines(CanCapture(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
+
+            // window 100..500 on 500 px: 1.25 px a sample
+            CAN_RESULT_1 frame = result.CAN_Result[0].CAN_Result_1[0];
+            Assert.True(frame.s_IsScreenPx);
+            Assert.Equal((frame.s_start - 100) * 1.25f, frame.s_nXpx_s);
+            Assert.Equal((frame.identify_end - 100) * 1.25f, frame.identify_nXpx_e);
+            Assert.True(frame.eof_start > 500);
+            Assert.False(frame.eof_IsScreenPx);
+            foreach (IdecodChannelsSubsectionCompr run in IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[0].IdecodChannelsSubsectionPart_Comprs)
+            {
+                bool inside = run.dis_s >= 100 && run.dis_e <= 500;
+                if (inside) Assert.Equal((run.dis_s - 100) * 1.25f, run.nXpx_s);
+                Assert.Equal(inside || (run.dis_s <= 500 && run.dis_e >= 100), run.IsScreenPx);
+            }
+        }
+
+        [Fact]
+        public void CanRemoteFrameLandsInResult2()
+        {
+            Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 2), false,
+                CanLines(CanCapture(Captures.CanFrame(0x2A5, new int[0], true, 3))));
+
+            CAN_RESULT can = Assert.Single(result.CAN_Result);
+            Assert.Empty(can.CAN_Result_1);
+            CAN_RESULT_2 frame = Assert.Single(can.CAN_Result_2);
+            Assert.Equal(0x2A5, frame.identify_val);
+            Assert.Equal(3, frame.std_dlc_val);
+        }
+
+        [Fact]
+        public void CanSingleLineDecodesFromChA()
+        {
+            Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(1, 2, 1), false,
+                CanLines(CanCapture(Captures.CanFrame(0x7FF, new[] { 0xA5 })))[0]);
+
+            CAN_RESULT_1 frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_1);
+            Assert.Equal(0x7FF, frame.identify_val);
+            Assert.Equal(new List<int> { 0xA5 }, frame.data_val);
+        }
+
+        [Fact]
+        public void CanNeedsBothLinesOfEqualLength()
+        {
+            List<byte>[] lines = CanLines(CanCapture(Captures.CanFrame(0x123, new[] { 0x11 })));
+            Assert.Empty(Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false, lines[0]).CAN_Result);
+
+            lines[1].RemoveAt(0);
+            Assert.Empty(Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false, lines).CAN_Result);
+        }
+
+        [Fact]
+        public void RippleOnlyCaptureYieldsNoFrame()
+        {
+            List<byte> flat = Captures.Analog(Captures.Samples(Captures.Repeat(0, 300), 10), 120, 120);
+            IdecodChannel channel = new IdecodChannel();
+            channel.IdecodChannelAddDatas(IdecodChannelType.Analog, IdecodChannelName.chA, flat);
+            Assert.True(channel.IdecodChannelsRipple());
+
+            Assert.Empty(Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false, flat, flat).CAN_Result);
+            Assert.Empty(Run(new Idecod_LINBUS(), new IdecodParams(), false, flat).LIN_Result);
+        }
+
+        private static List<byte> LinCapture()
+        {
+            List<int> bits = Captures.Repeat(1, 10);
+            bits.AddRange(Captures.LinFrame(0x12, new[] { 0x01, 0xC3 }));
+            bits.AddRange(Captures.Repeat(1, 15));
+            bits.AddRange(Captures.LinFrame(0x3C, new[] { 0x80, 0x7E, 0x00 }));
+            bits.AddRange(Captures.Repeat(1, 15));
+            return Captures.Analog(Captures.Samples(bits, 10), 20, 220);
+        }
+
+        [Fact]
+        public void LinTwoFramesDecode()
+        {
+            IdecodParams p = new IdecodParams();
+            p.IdecodParams_dMode = IdecodingMode.LIN;
+
+            Idecod_BUSRESULT result = Run(new Idecod_LINBUS(), p, false, LinCapture());
+
+            List<LIN_RESULT_DETAILED> frames = Assert.Single(result.LIN_Result).Ilin_Result;
+            Assert.Equal(2, frames.Count);
+            Assert.Equal(0x12, frames[0].FrameId_Data);
+            Assert.Equal(new[] { 0x01, 0xC3 }, frames[0].DataFields.ConvertAll(d => d.DataField_Data));
+            Assert.Equal(0x3C, frames[1].FrameId_Data);
+            Assert.Equal(new[] { 0x80, 0x7E, 0x00 }, frames[1].DataFields.ConvertAll(d => d.DataField_Data));
+        }
+    
+        [Fact]
+        public void GlitchesLeaveThePartsAndAreKept()
+        {
+            List<byte> capture = LinCapture();
+            capture[40] = capture[41] = 20;
+            IdecodParams p = new IdecodParams();
+            p.IdecodParams_dMode = IdecodingMode.LIN;
+            Idecod_LINBUS bus = new Idecod_LINBUS();
+
+            Idecod_BUSRESULT result = Run(bus, p, true, capture);
+
+            int index = bus.IdecodChannelsSubsection_Alignment_GlitchsGetGlitch(IdecodChannelName.chA);
+            IdecodChannelsSubsection_GlitchClass glitch = Assert.Single(IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Glitchs[index].Glitchs);
+            Assert.Equal(40, glitch.dis_s);
+            Assert.Equal(2, glitch.count);
+            Assert.DoesNotContain(IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[0].IdecodChannelsSubsectionPart_Comprs, run => run.count <= 3);
+            Assert.Equal(2, result.LIN_Result[0].Ilin_Result.Count);
+            Assert.Equal(-1, bus.IdecodChannelsSubsection_Alignment_GlitchsGetGlitch(IdecodChannelName.chB));
         }
     }
 }
