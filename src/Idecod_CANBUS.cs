@@ -1637,7 +1637,7 @@ namespace DeCoderLibrary
                                             bBreak = true;
                                             break;
                                         }
-                                        RESULE_STRUCT.std_rtr_val = 0;
+                                        RESULE_STRUCT.std_rtr_val = 1;
                                         _datbits++;
                                         if (1 == _Compr[i].BitWidth)
                                         {
@@ -2043,7 +2043,7 @@ namespace DeCoderLibrary
                                                 bBreak = true;
                                                 break;
                                             }
-                                            RESULE_STRUCT.ext_rtr_val = 0;
+                                            RESULE_STRUCT.ext_rtr_val = 1;
                                             _datbits++;
                                             if (1 == _Compr[i].BitWidth)
                                             {

@@ -105,6 +105,7 @@ namespace DeCoderLibrary.Tests
             CAN_RESULT_2 frame = Assert.Single(can.CAN_Result_2);
             Assert.Equal(0x2A5, frame.identify_val);
             Assert.Equal(3, frame.std_dlc_val);
+            Assert.Equal(1, frame.std_rtr_val);
         }
 
         [Fact]
