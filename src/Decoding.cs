@@ -135,15 +135,4 @@ namespace DeCoderLibrary
         }
     }
 
-    public class UART : Decoding
-    {
-    }
-
-    public class I2C : Decoding
-    {
-    }
-
-    public class SPI : Decoding
-    {
-    }
 }

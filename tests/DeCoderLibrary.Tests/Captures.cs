@@ -83,14 +83,88 @@ namespace DeCoderLibrary.Tests
             return bits;
         }
 
-        public static List<byte> Samples(List<int> bits, int perBit)
+        public static List<byte> Samples(List<int> bits, double perBit)
         {
             List<byte> samples = new List<byte>();
-            foreach (int bit in bits)
-            {
-                for (int k = 0; k < perBit; k++) samples.Add((byte)bit);
-            }
+            for (int k = 0; k < (int)(bits.Count * perBit); k++) samples.Add((byte)bits[(int)(k / perBit)]);
             return samples;
+        }
+
+        // UART characters, idle high between them; parity 2 adds an even parity bit.
+        public static List<int> Uart(string text, int parity = 0, bool msbFirst = false)
+        {
+            List<int> bits = Repeat(1, 3);
+            foreach (char c in text)
+            {
+                bits.Add(0);
+                bits.AddRange(Bits(c, 8, msbFirst));
+                if (parity == 2) bits.Add(Bits(c, 8).FindAll(b => b == 1).Count % 2);
+                bits.AddRange(Repeat(1, 3));
+            }
+            return bits;
+        }
+
+        private static void Put(List<byte>[] lines, int samples, params int[] levels)
+        {
+            for (int k = 0; k < samples; k++)
+            {
+                for (int j = 0; j < levels.Length; j++) lines[j].Add((byte)levels[j]);
+            }
+        }
+
+        public const int Start = -1, Stop = -2;
+
+        // SCL and SDA, 8 samples a clock: Start, Stop or a byte that the receiver ACKs.
+        public static List<byte>[] I2c(params int[] script)
+        {
+            List<byte>[] lines = { new List<byte>(), new List<byte>() };
+            Put(lines, 8, 1, 1);
+            foreach (int step in script)
+            {
+                if (step == Start)
+                {
+                    Put(lines, 4, 0, 1);
+                    Put(lines, 4, 1, 1);
+                    Put(lines, 4, 1, 0);
+                }
+                else if (step == Stop)
+                {
+                    Put(lines, 4, 0, 0);
+                    Put(lines, 4, 1, 0);
+                    Put(lines, 8, 1, 1);
+                }
+                else
+                {
+                    List<int> bits = Bits(step, 8);
+                    bits.Add(0);
+                    foreach (int bit in bits)
+                    {
+                        Put(lines, 4, 0, bit);
+                        Put(lines, 4, 1, bit);
+                    }
+                }
+            }
+            return lines;
+        }
+
+        // CLK, MOSI, MISO and CS (active low), 8 samples a clock.
+        public static List<byte>[] Spi(int cpol, int cpha, int[] mosi, int[] miso, bool csLowAtStart = false)
+        {
+            List<byte>[] lines = { new List<byte>(), new List<byte>(), new List<byte>(), new List<byte>() };
+            Put(lines, csLowAtStart ? 2 : 8, cpol, 1, 1, csLowAtStart ? 0 : 1);
+            Put(lines, 4, cpol, 1, 1, 0);
+            for (int w = 0; w < mosi.Length; w++)
+            {
+                List<int> m = Bits(mosi[w], 8), s = Bits(miso[w], 8);
+                for (int b = 0; b < 8; b++)
+                {
+                    Put(lines, 4, cpol ^ cpha, m[b], s[b], 0);
+                    Put(lines, 4, 1 - (cpol ^ cpha), m[b], s[b], 0);
+                }
+            }
+            Put(lines, 4, cpol, 1, 1, 0);
+            Put(lines, 8, cpol, 1, 1, 1);
+            return lines;
         }
 
         // 0/1 samples as analog bytes, with a small ripple on both levels.
