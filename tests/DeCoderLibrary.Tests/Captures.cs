@@ -62,6 +62,18 @@ namespace DeCoderLibrary.Tests
             return frame;
         }
 
+        // Idle, then each frame with idle after it.
+        public static List<int> CanBus(params List<int>[] frames)
+        {
+            List<int> bits = Repeat(1, 20);
+            foreach (List<int> frame in frames)
+            {
+                bits.AddRange(frame);
+                bits.AddRange(Repeat(1, 20));
+            }
+            return bits;
+        }
+
         // A LIN frame: break, delimiter, sync 0x55, protected identifier and data bytes.
         public static List<int> LinFrame(int id, int[] data)
         {

@@ -6,17 +6,6 @@ namespace DeCoderLibrary.Tests
     // Decod_process as a caller uses it: a Decodrsd context, _setParams, _ExecuteDecoding, RESULT.
     public class DecodProcessTests
     {
-        private static List<int> CanBus(params List<int>[] frames)
-        {
-            List<int> bits = Captures.Repeat(1, 20);
-            foreach (List<int> frame in frames)
-            {
-                bits.AddRange(frame);
-                bits.AddRange(Captures.Repeat(1, 20));
-            }
-            return bits;
-        }
-
         private static void SetCan(Decodrsd decod, List<int> bits)
         {
             List<byte> level = Captures.Samples(bits, 10);
@@ -39,7 +28,7 @@ namespace DeCoderLibrary.Tests
         public void CanModeDecodesBothFrames()
         {
             Decodrsd decod = new Decodrsd();
-            SetCan(decod, CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }), Captures.CanFrame(0x7FF, new[] { 0xA5 })));
+            SetCan(decod, Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }), Captures.CanFrame(0x7FF, new[] { 0xA5 })));
             Decod_process process = Process(decod, dpubGloble.DecodingMode.CAN,
                 IdecodParamName.CAN_LinkMode_d, 2, IdecodParamName.CAN_DataType_DataFrame, 1);
 
@@ -56,7 +45,7 @@ namespace DeCoderLibrary.Tests
         public void SettingsGivenAsTextBeforeTheFirstRunTakeEffect()
         {
             Decodrsd decod = new Decodrsd();
-            SetCan(decod, CanBus(Captures.CanFrame(0x2A5, new int[0], true, 3)));
+            SetCan(decod, Captures.CanBus(Captures.CanFrame(0x2A5, new int[0], true, 3)));
             Decod_process process = Process(decod, dpubGloble.DecodingMode.CAN,
                 IdecodParamName.CAN_LinkMode_d, "2", IdecodParamName.CAN_DataType_RemoteFrame, "true");
 
@@ -72,12 +61,12 @@ namespace DeCoderLibrary.Tests
         public void SecondRunLeavesNoFrameOfTheFirst()
         {
             Decodrsd decod = new Decodrsd();
-            SetCan(decod, CanBus(Captures.CanFrame(0x123, new[] { 0x11 })));
+            SetCan(decod, Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11 })));
             Decod_process process = Process(decod, dpubGloble.DecodingMode.CAN,
                 IdecodParamName.CAN_LinkMode_d, 2, IdecodParamName.CAN_DataType_DataFrame, 1);
             process._ExecuteDecoding(dpubGloble.DecodingMode.CAN);
 
-            SetCan(decod, CanBus(Captures.CanFrame(0x456, new[] { 0x22 })));
+            SetCan(decod, Captures.CanBus(Captures.CanFrame(0x456, new[] { 0x22 })));
             process._ExecuteDecoding(dpubGloble.DecodingMode.CAN);
 
             Assert.Equal(0x456, Assert.Single(decod.m_Result.can_result_1).identify_val);

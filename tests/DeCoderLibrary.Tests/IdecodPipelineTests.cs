@@ -46,14 +46,6 @@ namespace DeCoderLibrary.Tests
             return result;
         }
 
-        private static List<int> CanCapture(List<int> frame)
-        {
-            List<int> bits = Captures.Repeat(1, 20);
-            bits.AddRange(frame);
-            bits.AddRange(Captures.Repeat(1, 20));
-            return bits;
-        }
-
         private static List<byte>[] CanLines(List<int> bits)
         {
             List<byte> level = Captures.Samples(bits, 10);
@@ -64,7 +56,7 @@ namespace DeCoderLibrary.Tests
         public void CanDataFrameDecodesFromTwoAnalogLines()
         {
             Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false,
-                CanLines(CanCapture(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
+                CanLines(Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
 
             CAN_RESULT_1 frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_1);
             Assert.Equal(0x123, frame.identify_val);
@@ -77,7 +69,7 @@ namespace DeCoderLibrary.Tests
         public void MappingMarksRunsAndFieldsInsideTheWindow()
         {
             Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false,
-                CanLines(CanCapture(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
+                CanLines(Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
 
             // window 100..500 on 500 px: 1.25 px a sample
             CAN_RESULT_1 frame = result.CAN_Result[0].CAN_Result_1[0];
@@ -98,7 +90,7 @@ namespace DeCoderLibrary.Tests
         public void CanRemoteFrameLandsInResult2()
         {
             Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 2), false,
-                CanLines(CanCapture(Captures.CanFrame(0x2A5, new int[0], true, 3))));
+                CanLines(Captures.CanBus(Captures.CanFrame(0x2A5, new int[0], true, 3))));
 
             CAN_RESULT can = Assert.Single(result.CAN_Result);
             Assert.Empty(can.CAN_Result_1);
@@ -112,7 +104,7 @@ namespace DeCoderLibrary.Tests
         public void CanSingleLineDecodesFromChA()
         {
             Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(1, 2, 1), false,
-                CanLines(CanCapture(Captures.CanFrame(0x7FF, new[] { 0xA5 })))[0]);
+                CanLines(Captures.CanBus(Captures.CanFrame(0x7FF, new[] { 0xA5 })))[0]);
 
             CAN_RESULT_1 frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_1);
             Assert.Equal(0x7FF, frame.identify_val);
@@ -122,7 +114,7 @@ namespace DeCoderLibrary.Tests
         [Fact]
         public void CanNeedsBothLinesOfEqualLength()
         {
-            List<byte>[] lines = CanLines(CanCapture(Captures.CanFrame(0x123, new[] { 0x11 })));
+            List<byte>[] lines = CanLines(Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11 })));
             Assert.Empty(Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false, lines[0]).CAN_Result);
 
             lines[1].RemoveAt(0);
