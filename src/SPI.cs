@@ -27,7 +27,7 @@ namespace DeCoderLibrary
             byte _edge = (byte)(_param.CPOL == _param.CPHA ? 1 : 0);
             bool _bActive = _param.StartFrom && _cs[0] == _param.CSpolarity;
             int _bits = 0;
-            SPI_RESULT_1 _word = new SPI_RESULT_1();
+            SPI_RESULT_1 _word = null;
             for (int k = 1; k < _count; k++)
             {
                 if (_cs[k] != _cs[k - 1])
