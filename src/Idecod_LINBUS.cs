@@ -437,9 +437,8 @@ namespace DeCoderLibrary
 
                                                                                                             }
 
-                                                                                                            // b_0xff stays true only while the runs read since
-                                                                                                            // the ID stop are high. Once a low run is seen it
-                                                                                                            // stays false for the rest of this frame.
+                                                                                                            // b_0xff is judged afresh at each pass: true when the
+                                                                                                            // pass begins on a high run (inter-byte space).
                                                                                                             bool b_0xff = true;//全0xff
                                                                                                             bool b_0x00 = true;
 
@@ -452,6 +451,7 @@ namespace DeCoderLibrary
                                                                                                             do
                                                                                                             {
                                                                                                                 Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
+                                                                                                                b_0xff = true;
 
                                                                                                                 if (b_0xff)
                                                                                                                 {
@@ -462,7 +462,7 @@ namespace DeCoderLibrary
                                                                                                                 }
                                                                                                                 LIN_RESULT_DETAILED_DATAFIELD LIN_Result_Detailed_DataField = new LIN_RESULT_DETAILED_DATAFIELD();
 
-                                                                                                                // While still in high idle after the ID stop, the
+                                                                                                                // While in high idle after the previous stop, the
                                                                                                                 // current high slot is drawn as inter-byte space and
                                                                                                                 // consumed. The start bit is then looked for in the
                                                                                                                 // next slot.

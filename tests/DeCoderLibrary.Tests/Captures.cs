@@ -74,8 +74,9 @@ namespace DeCoderLibrary.Tests
             return bits;
         }
 
-        // A LIN frame: break, delimiter, sync 0x55, protected identifier and data bytes.
-        public static List<int> LinFrame(int id, int[] data)
+        // A LIN frame: break, delimiter, sync 0x55, protected identifier and data bytes,
+        // each data byte followed by `space` idle bits.
+        public static List<int> LinFrame(int id, int[] data, int space = 0)
         {
             List<int> bits = Repeat(0, 13);
             bits.Add(1);
@@ -83,7 +84,11 @@ namespace DeCoderLibrary.Tests
             int p1 = ~((id >> 1) ^ (id >> 3) ^ (id >> 4) ^ (id >> 5)) & 1;
             bits.AddRange(UartByte(0x55));
             bits.AddRange(UartByte(id | (p0 << 6) | (p1 << 7)));
-            foreach (int b in data) bits.AddRange(UartByte(b));
+            foreach (int b in data)
+            {
+                bits.AddRange(UartByte(b));
+                bits.AddRange(Repeat(1, space));
+            }
             return bits;
         }
 

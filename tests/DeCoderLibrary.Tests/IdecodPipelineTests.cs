@@ -138,13 +138,13 @@ namespace DeCoderLibrary.Tests
             List<int> bits = Captures.Repeat(1, 10);
             bits.AddRange(Captures.LinFrame(0x12, new[] { 0x01, 0xC3 }));
             bits.AddRange(Captures.Repeat(1, 15));
-            bits.AddRange(Captures.LinFrame(0x3C, new[] { 0x80, 0x7E, 0x00 }));
+            bits.AddRange(Captures.LinFrame(0x3C, new[] { 0x80, 0x7E, 0x00 }, 1));
             bits.AddRange(Captures.Repeat(1, 15));
             return Captures.Analog(Captures.Samples(bits, 10), 20, 220);
         }
 
         [Fact]
-        public void LinTwoFramesDecode()
+        public void LinFramesDecodeWithAndWithoutInterByteSpaces()
         {
             IdecodParams p = new IdecodParams();
             p.IdecodParams_dMode = IdecodingMode.LIN;
