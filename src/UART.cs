@@ -75,7 +75,8 @@ namespace DeCoderLibrary
                     i = _start + 1;
                     continue;
                 }
-                if (1 == _param.DatabitsInvert)
+                // 反相线路 (PotentialEnergy 1) 的数据位也反相
+                if ((1 == _param.DatabitsInvert) != (0 == _idle))
                 {
                     _val = ~_val & ((1 << _param.DataBits) - 1);
                 }

@@ -50,8 +50,11 @@ namespace DeCoderLibrary.Tests
         }
 
         [Fact]
-        public void UartParityBitOrderAndDrift()
+        public void UartParityBitOrderDriftAndInvertedLine()
         {
+            List<byte> inverted = Captures.Invert(Captures.Samples(Captures.Uart("Hi!"), 10));
+            Assert.Equal(new List<int> { 0x48, 0x69, 0x21 }, Values(Uart(inverted, 96000, IdecodParamName.Uart_PotentialEnergy, 1)));
+            Assert.Equal(new List<int> { 0xB7, 0x96, 0xDE }, Values(Uart(inverted, 96000, IdecodParamName.Uart_PotentialEnergy, 1, IdecodParamName.Uart_DatabitsInvert, 1)));
             Assert.Equal(new List<int> { 0x48, 0x69, 0x21 }, Values(Uart(Captures.Samples(Captures.Uart("Hi!", 2), 10), 96000, IdecodParamName.Uart_Parity, 2)));
             Assert.Equal(new List<int> { 0x48, 0x69, 0x21 }, Values(Uart(Captures.Samples(Captures.Uart("Hi!", 0, true), 10), 96000, IdecodParamName.Uart_BitSor, 1)));
             Assert.Equal(new List<int> { 0x48, 0x69, 0x21 }, Values(Uart(Captures.Samples(Captures.Uart("Hi!"), 100000 / 9600.0), 100000)));
