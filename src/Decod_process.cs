@@ -298,20 +298,20 @@ namespace DeCoderLibrary
                     if (maxCnt <= m_decod.m_Param.nP_ThresholdNum)
                     {
                         maxCnt = 1;
-                        dpres[i].AmendCnt = maxCnt;
-                        dpres[i].BitWidth = firstC;
+                        dpres[i].AmendCnt = firstC;
+                        dpres[i].BitWidth = maxCnt;
                     }
                     else if (maxCnt <= m_decod.m_Param.nP_ThresholdNum + m_decod.m_Param.nP_ThresholdNumplus)
                     {
                         maxCnt = 1;
-                        dpres[i].AmendCnt = maxCnt;
-                        dpres[i].BitWidth = firstC;
+                        dpres[i].AmendCnt = firstC;
+                        dpres[i].BitWidth = maxCnt;
                     }
                 }
                 else if (Cnt > firstC)
                 {
                     // Example with a reference of 10 and ThresholdNum 2: a count of 30 is 3 bits,
-                    // and a count of 31 or 32 rounds down to 3 bits with AmendCnt 30.
+                    // a count of 31 or 32 rounds down to 3 bits with AmendCnt 30, and 28 or 29 rounds up.
                     maxCnt = Cnt % firstC;
                     if (maxCnt == 0)    //刚好为倍数
                     {
@@ -325,13 +325,13 @@ namespace DeCoderLibrary
                         dpres[i].AmendCnt = maxCnt * firstC;
                         dpres[i].BitWidth = maxCnt;
                     }
-                    else if ((maxCnt + m_decod.m_Param.nP_ThresholdNum) == firstC)
+                    else if ((maxCnt + m_decod.m_Param.nP_ThresholdNum) >= firstC)
                     {
                         maxCnt = Cnt / firstC + 1;
                         dpres[i].AmendCnt = maxCnt * firstC;
                         dpres[i].BitWidth = maxCnt;
                     }
-                    else if ((maxCnt + m_decod.m_Param.nP_ThresholdNum + m_decod.m_Param.nP_ThresholdNumplus) == firstC)
+                    else if ((maxCnt + m_decod.m_Param.nP_ThresholdNum + m_decod.m_Param.nP_ThresholdNumplus) >= firstC)
                     {
                         maxCnt = Cnt / firstC + 1;
                         dpres[i].AmendCnt = maxCnt * firstC;

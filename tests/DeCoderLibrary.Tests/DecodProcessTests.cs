@@ -42,6 +42,30 @@ namespace DeCoderLibrary.Tests
         }
 
         [Fact]
+        public void CanPretreatmentAlignsRunsASampleShortToWholeBits()
+        {
+            List<int> bits = Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }));
+            List<byte> level = Captures.Samples(bits, 10);
+            string text = string.Concat(level);
+            // One sample off a dominant run of 3 bits, then off one of 1 bit.
+            level.RemoveAt(text.IndexOf("1" + new string('0', 30) + "1") + 1);
+            level.RemoveAt(text.IndexOf("1" + new string('0', 10) + "1") + 1);
+            Decodrsd decod = new Decodrsd();
+            decod.m_Param.nP_ThresholdNum = 2;
+            decod.pDcompress01.ToDigitals = Captures.Invert(level);
+            decod.pDcompress11.ToDigitals = level;
+            Decod_process process = Process(decod, dpubGloble.DecodingMode.CAN,
+                IdecodParamName.CAN_LinkMode_d, 2, IdecodParamName.CAN_DataType_DataFrame, 1);
+
+            process._ExecuteDecoding(dpubGloble.DecodingMode.CAN);
+
+            List<dpubDATACOMPRESS> runs = decod.pDcompress01.DcompressMQ;
+            dpubDATACOMPRESS one = runs.Find(r => r.count == 9), three = runs.Find(r => r.count == 29), two = runs.Find(r => r.count == 20);
+            Assert.Equal(new[] { 10, 1, 30, 3, 20, 2 }, new[] { one.AmendCnt, one.BitWidth, three.AmendCnt, three.BitWidth, two.AmendCnt, two.BitWidth });
+            Assert.Equal(new List<int> { 0x11, 0x22 }, Assert.Single(decod.m_Result.can_result_1).data_val);
+        }
+
+        [Fact]
         public void SettingsGivenAsTextBeforeTheFirstRunTakeEffect()
         {
             Decodrsd decod = new Decodrsd();
