@@ -77,6 +77,12 @@ public static class Program
 
     private static string CanFields(CAN_RESULT_2 f)
     {
+        if (2 == f.standard_Or_extension)
+        {
+            return Field("SOF", "", f.s_start, f.s_end) + Field("ID", Hex(f.identify_val), f.identify_start, f.identify_end)
+                + Field("EXTID", Hex(f.ext_id_entify_val), f.ext_id_entify_start, f.ext_id_entify_end)
+                + Field("RTR", f.ext_rtr_val.ToString(), f.ext_rtr_start, f.ext_rtr_end) + Field("DLC", f.ext_dlc_val.ToString(), f.ext_dlc_start, f.ext_dlc_end);
+        }
         return Field("SOF", "", f.s_start, f.s_end) + Field("ID", Hex(f.identify_val), f.identify_start, f.identify_end)
             + Field("RTR", f.std_rtr_val.ToString(), f.std_rtr_start, f.std_rtr_end) + Field("DLC", f.std_dlc_val.ToString(), f.std_dlc_start, f.std_dlc_end);
     }

@@ -579,6 +579,7 @@ namespace DeCoderLibrary
                     cCurrent = cPrev;
                     cIndex = 1;
                     cps = i;
+                    cpe = i;
                 }
             }
 

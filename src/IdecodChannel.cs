@@ -138,13 +138,13 @@ namespace DeCoderLibrary
                 }
             }
 
-            // For analog data, a swing of 15 or less is treated as ripple. A swing of 255 or more
-            // is never reached from byte data unless the averaging pushes the levels apart.
+            // For analog data, a swing of 15 or less is treated as ripple. A full-scale swing of
+            // 255 is a signal; byte data never swings more than that.
             if (_channelType == IdecodChannelType.Analog)
             {
                 int cSub = 0;
                 cSub = Math.Abs(IdecodChannel_nMax - IdecodChannel_nMin);
-                if (cSub <= 15 || cSub >= 255)
+                if (cSub <= 15 || cSub > 255)
                 {
                     bIsRipple = true;
                     // Discards the samples, so callers of a ripple channel see an empty list.

@@ -369,6 +369,7 @@ namespace DeCoderLibrary
                             tempWater = bWater;
                             tempCount = 1;
                             tempStartDistance = j;/*下次开始*/
+                            tempEndDistance = j;
                         }
                     }
                     /*最后一次*/
@@ -494,7 +495,7 @@ namespace DeCoderLibrary
                     part_Compr.IsScreenPx = true;
                 }
                 else if ((part_Compr.dis_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart) && (part_Compr.dis_e >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart)
-                        && (part_Compr.dis_e < IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
+                        && (part_Compr.dis_e <= IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
                 {
                     tStartDistance = 0;
                     texddistance = part_Compr.dis_e;
@@ -506,7 +507,7 @@ namespace DeCoderLibrary
                 }
                 else if ((part_Compr.dis_s <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd) && (part_Compr.dis_e > IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
                 {
-                    tStartDistance = part_Compr.dis_s;
+                    tStartDistance = Math.Max(part_Compr.dis_s, IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
                     texddistance = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
                     /*结束点到缓存外*/
                     tempTemp = tStartDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;

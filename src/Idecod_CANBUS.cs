@@ -833,9 +833,8 @@ namespace DeCoderLibrary
                                             }
                                             _nMachineState++;
                                             // The data field length is DLC × 8 bits. Example: DLC
-                                            // 8 gives 64 bits. A 4-bit DLC above 8 asks for up to
-                                            // 120 bits.
-                                            _nBitWidthOldMax = RESULE_STRUCT.std_dlc_val * 8;
+                                            // 8 gives 64 bits, and so does a 4-bit DLC above 8.
+                                            _nBitWidthOldMax = Math.Min(RESULE_STRUCT.std_dlc_val, 8) * 8;
                                             _dat = 0;
                                             _datbitswidth = 0;
                                             _datbits = 0;
@@ -1021,12 +1020,13 @@ namespace DeCoderLibrary
                         }
                         // The standard parse found no EOF, so try an extended frame from the same
                         // start. The same result object is reused, so fields filled during the
-                        // failed pass stay on it.
+                        // failed pass stay on it, but the identifier is read afresh.
                         if (!bFindEof)
                         {
                             _nMachineState = 0;
                             _nBitWidthOld = 0;
                             _iStart = _index;
+                            RESULE_STRUCT.identify_val = 0;
                             //标志，检查插入0
                             _nMachineState = 0;
                             //数据宽度
@@ -1302,7 +1302,7 @@ namespace DeCoderLibrary
                                                 _nMachineState++;
                                                 // The data length is DLC × 8 bits, the same as in
                                                 // the standard path.
-                                                _nBitWidthOldMax = RESULE_STRUCT.ext_dlc_val * 8;
+                                                _nBitWidthOldMax = Math.Min(RESULE_STRUCT.ext_dlc_val, 8) * 8;
                                                 _dat = 0;
                                                 _datbitswidth = 0;
                                                 _datbits = 0;
@@ -1421,12 +1421,15 @@ namespace DeCoderLibrary
                                                 RESULE_STRUCT.ackBorder_end = RESULE_STRUCT.ackBorder_start + (_datbits + _nBitWidthOld) * Intervallength;
                                             }
                                             RESULE_STRUCT.eof_start = RESULE_STRUCT.ackBorder_end;
-                                            bFindEof = true;
-                                            if (!b7Frame)
+                                            if (_Compr[i].BitWidth - nBitError >= 7)
                                             {
-                                                b7Frame = true;
+                                                bFindEof = true;
+                                                if (!b7Frame)
+                                                {
+                                                    b7Frame = true;
+                                                }
+                                                bBreak = true;
                                             }
-                                            bBreak = true;
                                             break;
                                     }
 
@@ -1855,6 +1858,7 @@ namespace DeCoderLibrary
                             _nMachineState = 0;
                             _nBitWidthOld = 0;
                             _iStart = _index;
+                            RESULE_STRUCT.identify_val = 0;
                             _nMachineState = 0;
                             //数据宽度
                             _nBitWidthOld = 0;
@@ -2277,7 +2281,7 @@ namespace DeCoderLibrary
             CAN_RESULT result = new CAN_RESULT();
             result.IdecodChannelsNoodle_Name = _channelsSubsection.IdecodChannel_Name;
             result.IdecodChannelsNoodle_Type = _channelsSubsection.IdecodChannelsNoodle_Type;
-            result.bthreshold = (byte)(_channelsSubsection.IdecodChannel_nMin - 3);
+            result.bthreshold = (byte)Math.Max(_channelsSubsection.IdecodChannel_nMin - 3, 0);
             if (result.bthreshold <= 0)
             {
                 result.bthreshold = 0;
@@ -2286,7 +2290,8 @@ namespace DeCoderLibrary
             // decoded. A second call to Overturn would undo the first.
             bool bChangeLine = false;
             // SdLine picks the mode value: 1 uses LinkMode_s, 2 uses LinkMode_d. Mode 1 decodes
-            // nothing, 2 means data frames, 3 means remote frames.
+            // nothing, 2 is CANH (levels inverted first), 3 is CANL. DataType bit 0 asks for data
+            // frames, bit 1 for remote frames.
             if (1 == _CANParam.SdLine)//单通道
             {
                 //对链路1执行解码操作
@@ -2387,7 +2392,7 @@ namespace DeCoderLibrary
             {
                 IdecodChannelsUnion
                     .UnionGlobleIdecodBusResult
-                    .Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
+                    ?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
                 return;
             }
             //检查通道分段数据是否为空
@@ -2395,7 +2400,7 @@ namespace DeCoderLibrary
             {
                 IdecodChannelsUnion
                     .UnionGlobleIdecodBusResult
-                    .Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
+                    ?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
                 return;
             }
             //检查解码结果是否保存了
@@ -2403,7 +2408,7 @@ namespace DeCoderLibrary
             {
                 IdecodChannelsUnion
                     .UnionGlobleIdecodBusResult
-                    .Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
+                    ?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.CAN);
                 return;
             }
             IdecodChannelsUnion
@@ -2448,6 +2453,10 @@ namespace DeCoderLibrary
                 int _nIndex = -1;
                 _nIndex = IdecodChannelsSubsectionGetChannelsSubsectionPart(
                     IdecodChannelName.chAchB_Analog_Union);
+                if (-1 == _nIndex)
+                {
+                    return;
+                }
                 _channelsSubsection = IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[_nIndex];
                 if (_channelsSubsection.IdecodChannelsSubsectionPart_Comprs.Count <= 0)
                 {
@@ -2620,7 +2629,7 @@ namespace DeCoderLibrary
             }
             else if (n_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart
                     && n_d >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart
-                    && n_d < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)
+                    && n_d <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)
             {
                 /*
                  * -s---d------
@@ -2645,7 +2654,7 @@ namespace DeCoderLibrary
                  * 初级条件：d - s > 0
                  * 
                  */
-                n0 = n_s;
+                n0 = Math.Max(n_s, IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
                 n1 = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
                 n2 = n0 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_s

@@ -21,18 +21,18 @@ namespace DeCoderLibrary
         {
             if (IdecodChannelsToDigitalIsNull())
             {
-                IdecodChannelsUnion.UnionGlobleIdecodBusResult.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
+                IdecodChannelsUnion.UnionGlobleIdecodBusResult?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
                 return;
             }
             if (IdecodChannelsSubsection_PartsIsNull())
             {
-                IdecodChannelsUnion.UnionGlobleIdecodBusResult.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
+                IdecodChannelsUnion.UnionGlobleIdecodBusResult?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
                 return;
             }
 
             if (IdecodChannelsUnionGlobleIdecodBusResultIsNull())
             {
-                IdecodChannelsUnion.UnionGlobleIdecodBusResult.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
+                IdecodChannelsUnion.UnionGlobleIdecodBusResult?.Idecod_BUSRESULTSpecifyRESClear(IdecodingMode.LIN);
                 return;
             }
 
@@ -124,7 +124,7 @@ namespace DeCoderLibrary
             lin_Result.IdecodChannelsNoodle_Type = CP.IdecodChannelsNoodle_Type;
             // The existing comment says this is half a bit wide. It is derived from the channel's
             // minimum width less 3.
-            lin_Result.bthreshold = (byte)(CP.IdecodChannel_nMin - 3);//半个bit的宽度
+            lin_Result.bthreshold = (byte)Math.Max(CP.IdecodChannel_nMin - 3, 0);//半个bit的宽度
             if (lin_Result.bthreshold <= 0)
             {
                 lin_Result.bthreshold = 0;
@@ -1171,7 +1171,7 @@ namespace DeCoderLibrary
 
             // The field starts before the buffer but ends inside it, so it is drawn from the left
             // edge.
-            if (n_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart && n_d >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart && n_d < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)//缓冲区域里左
+            if (n_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart && n_d >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart && n_d <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)//缓冲区域里左
             {
                 cn_s = 0;
                 cn_d = n_d;
@@ -1184,11 +1184,11 @@ namespace DeCoderLibrary
                 return;
             }
 
-            // The field starts inside the buffer but runs past its end, so the end is clamped to
-            // bufferEnd.
+            // The field runs past the end of the buffer, so the end is clamped to bufferEnd and
+            // the start to bufferStart.
             if (n_s <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd && n_d > IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)//缓冲区域里右
             {
-                cn_s = n_s;
+                cn_s = Math.Max(n_s, IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
                 cn_d = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
                 //////////////////////////////////////////////
                 offset = cn_s - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;

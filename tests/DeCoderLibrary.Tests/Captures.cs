@@ -23,11 +23,17 @@ namespace DeCoderLibrary.Tests
             return bits;
         }
 
-        // A standard CAN frame as bus levels (0 dominant): stuffed SOF..CRC, delimiters, ACK low, EOF.
-        public static List<int> CanFrame(int id, int[] data, bool remote = false, int dlc = -1)
+        // A standard or extended CAN frame as bus levels (0 dominant): stuffed SOF..CRC,
+        // delimiters, ACK low, `eof` EOF bits.
+        public static List<int> CanFrame(int id, int[] data, bool remote = false, int dlc = -1, bool ext = false, int eof = 7)
         {
             List<int> raw = new List<int> { 0 };
-            raw.AddRange(Bits(id, 11));
+            raw.AddRange(Bits(ext ? id >> 18 : id, 11));
+            if (ext)
+            {
+                raw.AddRange(new[] { 1, 1 });
+                raw.AddRange(Bits(id, 18));
+            }
             raw.AddRange(new[] { remote ? 1 : 0, 0, 0 });
             raw.AddRange(Bits(dlc < 0 ? data.Length : dlc, 4));
             if (!remote)
@@ -58,7 +64,7 @@ namespace DeCoderLibrary.Tests
                 }
             }
             frame.AddRange(new[] { 1, 0, 1 });
-            frame.AddRange(Repeat(1, 7));
+            frame.AddRange(Repeat(1, eof));
             return frame;
         }
 

@@ -50,6 +50,7 @@ namespace DeCoderLibrary.Tests
             // One sample off a dominant run of 3 bits, then off one of 1 bit.
             level.RemoveAt(text.IndexOf("1" + new string('0', 30) + "1") + 1);
             level.RemoveAt(text.IndexOf("1" + new string('0', 10) + "1") + 1);
+            level[50] = 0;
             Decodrsd decod = new Decodrsd();
             decod.m_Param.nP_ThresholdNum = 2;
             decod.pDcompress01.ToDigitals = Captures.Invert(level);
@@ -62,6 +63,8 @@ namespace DeCoderLibrary.Tests
             List<dpubDATACOMPRESS> runs = decod.pDcompress01.DcompressMQ;
             dpubDATACOMPRESS one = runs.Find(r => r.count == 9), three = runs.Find(r => r.count == 29), two = runs.Find(r => r.count == 20);
             Assert.Equal(new[] { 10, 1, 30, 3, 20, 2 }, new[] { one.AmendCnt, one.BitWidth, three.AmendCnt, three.BitWidth, two.AmendCnt, two.BitWidth });
+            // A one-sample run ends where it starts.
+            Assert.Equal(50, runs.Find(r => r.count == 1).dis_e);
             Assert.Equal(new List<int> { 0x11, 0x22 }, Assert.Single(decod.m_Result.can_result_1).data_val);
         }
 

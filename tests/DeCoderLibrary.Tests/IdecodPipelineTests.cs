@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Xunit;
 
+// The pipeline keeps its channels, parts and result store in statics, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DeCoderLibrary.Tests
 {
     // Drives the Idecod pipeline in the order of Idecod_Function, as a host program does.
@@ -63,12 +66,24 @@ namespace DeCoderLibrary.Tests
             Assert.Equal(2, frame.std_dlc_val);
             Assert.Equal(new List<int> { 0x11, 0x22 }, frame.data_val);
             Assert.Equal(200, frame.s_start);
+
+            // An extended frame, then one whose EOF a dominant run cuts short.
+            List<int> cut = Captures.CanFrame(0x1ABCDE01, new[] { 0x44 }, ext: true, eof: 2);
+            cut.AddRange(Captures.Repeat(0, 3));
+            result = Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false,
+                CanLines(Captures.CanBus(Captures.CanFrame(0x12345678, new[] { 0x11, 0x22 }, ext: true), cut)));
+            frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_1);
+            Assert.Equal(2, frame.standard_Or_extension);
+            Assert.Equal(0x12345678 >> 18, frame.identify_val);
+            Assert.Equal(0x12345678 & 0x3FFFF, frame.ext_id_entify_val);
+            Assert.Equal(new List<int> { 0x11, 0x22 }, frame.data_val);
         }
 
         [Fact]
         public void MappingMarksRunsAndFieldsInsideTheWindow()
         {
-            Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false,
+            Idecod_CANBUS bus = new Idecod_CANBUS();
+            Idecod_BUSRESULT result = Run(bus, CanParams(2, 2, 1), false,
                 CanLines(Captures.CanBus(Captures.CanFrame(0x123, new[] { 0x11, 0x22 }))));
 
             // window 100..500 on 500 px: 1.25 px a sample
@@ -84,6 +99,12 @@ namespace DeCoderLibrary.Tests
                 if (inside) Assert.Equal((run.dis_s - 100) * 1.25f, run.nXpx_s);
                 Assert.Equal(inside || (run.dis_s <= 500 && run.dis_e >= 100), run.IsScreenPx);
             }
+
+            // A window that ends where a run ends that began before it: the run fills the width.
+            IdecodChannelsSubsectionCompr span = IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[0].IdecodChannelsSubsectionPart_Comprs[5];
+            bus.IdecodChannelsSubToScreenPixel(span.dis_s + 1, span.dis_e - span.dis_s - 1);
+            Assert.True(span.IsScreenPx);
+            Assert.Equal(new[] { 0f, 500f }, new[] { span.nXpx_s, span.nXpx_e });
         }
 
         [Fact]
@@ -98,17 +119,31 @@ namespace DeCoderLibrary.Tests
             Assert.Equal(0x2A5, frame.identify_val);
             Assert.Equal(3, frame.std_dlc_val);
             Assert.Equal(1, frame.std_rtr_val);
+
+            result = Run(new Idecod_CANBUS(), CanParams(2, 2, 2), false,
+                CanLines(Captures.CanBus(Captures.CanFrame(0x0ABCDEF1, new int[0], true, 2, true))));
+            frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_2);
+            Assert.Equal(0x0ABCDEF1 >> 18, frame.identify_val);
+            Assert.Equal(0x0ABCDEF1 & 0x3FFFF, frame.ext_id_entify_val);
+            Assert.Equal(1, frame.ext_rtr_val);
         }
 
         [Fact]
         public void CanSingleLineDecodesFromChA()
         {
-            Idecod_BUSRESULT result = Run(new Idecod_CANBUS(), CanParams(1, 2, 1), false,
+            Idecod_CANBUS bus = new Idecod_CANBUS();
+            IdecodParams p = CanParams(1, 2, 1);
+            Idecod_BUSRESULT result = Run(bus, p, false,
                 CanLines(Captures.CanBus(Captures.CanFrame(0x7FF, new[] { 0xA5 })))[0]);
 
             CAN_RESULT_1 frame = Assert.Single(Assert.Single(result.CAN_Result).CAN_Result_1);
             Assert.Equal(0x7FF, frame.identify_val);
             Assert.Equal(new List<int> { 0xA5 }, frame.data_val);
+
+            // Switched to two lines without a new union pass: there is no union part to decode.
+            p.IdecodParams_CANParam.SdLine = 2;
+            bus._ExecuteDecod();
+            Assert.Empty(result.CAN_Result);
         }
 
         [Fact]
@@ -131,6 +166,12 @@ namespace DeCoderLibrary.Tests
 
             Assert.Empty(Run(new Idecod_CANBUS(), CanParams(2, 2, 1), false, flat, flat).CAN_Result);
             Assert.Empty(Run(new Idecod_LINBUS(), new IdecodParams(), false, flat).LIN_Result);
+
+            // Without a result store, decoding returns with nothing to clear.
+            Idecod_LINBUS lin = new Idecod_LINBUS();
+            lin.IdecodChannelsUnionSetIdecodBusResult(null);
+            lin._ExecuteDecod(new List<IdecodChannelName> { IdecodChannelName.chA });
+            new Idecod_CANBUS()._ExecuteDecod();
         }
 
         private static List<byte> LinCapture()
@@ -157,6 +198,10 @@ namespace DeCoderLibrary.Tests
             Assert.Equal(new[] { 0x01, 0xC3 }, frames[0].DataFields.ConvertAll(d => d.DataField_Data));
             Assert.Equal(0x3C, frames[1].FrameId_Data);
             Assert.Equal(new[] { 0x80, 0x7E, 0x00 }, frames[1].DataFields.ConvertAll(d => d.DataField_Data));
+
+            // A full-scale swing, 0 to 255, is a signal and not ripple.
+            List<byte> full = LinCapture().ConvertAll(s => (byte)(s > 120 ? 255 : 0));
+            Assert.Equal(2, Assert.Single(Run(new Idecod_LINBUS(), p, false, full).LIN_Result).Ilin_Result.Count);
         }
     
         [Fact]
@@ -164,6 +209,7 @@ namespace DeCoderLibrary.Tests
         {
             List<byte> capture = LinCapture();
             capture[40] = capture[41] = 20;
+            capture[700] = 20;
             IdecodParams p = new IdecodParams();
             p.IdecodParams_dMode = IdecodingMode.LIN;
             Idecod_LINBUS bus = new Idecod_LINBUS();
@@ -171,9 +217,8 @@ namespace DeCoderLibrary.Tests
             Idecod_BUSRESULT result = Run(bus, p, true, capture);
 
             int index = bus.IdecodChannelsSubsection_Alignment_GlitchsGetGlitch(IdecodChannelName.chA);
-            IdecodChannelsSubsection_GlitchClass glitch = Assert.Single(IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Glitchs[index].Glitchs);
-            Assert.Equal(40, glitch.dis_s);
-            Assert.Equal(2, glitch.count);
+            List<IdecodChannelsSubsection_GlitchClass> glitches = IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Glitchs[index].Glitchs;
+            Assert.Equal(new[] { 40, 41, 2, 700, 700, 1 }, new[] { glitches[0].dis_s, glitches[0].dis_e, glitches[0].count, glitches[1].dis_s, glitches[1].dis_e, glitches[1].count });
             Assert.DoesNotContain(IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[0].IdecodChannelsSubsectionPart_Comprs, run => run.count <= 3);
             Assert.Equal(2, result.LIN_Result[0].Ilin_Result.Count);
             Assert.Equal(-1, bus.IdecodChannelsSubsection_Alignment_GlitchsGetGlitch(IdecodChannelName.chB));
