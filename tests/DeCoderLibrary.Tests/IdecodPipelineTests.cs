@@ -218,6 +218,7 @@ namespace DeCoderLibrary.Tests
 
             int index = bus.IdecodChannelsSubsection_Alignment_GlitchsGetGlitch(IdecodChannelName.chA);
             List<IdecodChannelsSubsection_GlitchClass> glitches = IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Glitchs[index].Glitchs;
+            Assert.Equal(2, glitches.Count);
             Assert.Equal(new[] { 40, 41, 2, 700, 700, 1 }, new[] { glitches[0].dis_s, glitches[0].dis_e, glitches[0].count, glitches[1].dis_s, glitches[1].dis_e, glitches[1].count });
             Assert.DoesNotContain(IdecodChannelsSubsection.IdecodChannelsSubsection_Parts[0].IdecodChannelsSubsectionPart_Comprs, run => run.count <= 3);
             Assert.Equal(2, result.LIN_Result[0].Ilin_Result.Count);
