@@ -355,7 +355,6 @@ namespace DeCoderLibrary
             }
 
             int i = 0;
-            i = 0;
             for (; i < len; ++i)
             {
                 KeyValuePair<int, int> kv = pDcompress.UntreatedKeyVals[i];
@@ -435,9 +434,7 @@ namespace DeCoderLibrary
         }
         private void dataAlignment(pdpubDATACOMPRESS pDcompress)
         {
-            bool bret = false;
-            bret = FunInlineBitWidth(pDcompress);           //位宽计算
-            if (!bret) return;
+            if (!FunInlineBitWidth(pDcompress)) return;           //位宽计算
             FunInlineGlitch(pDcompress);                //毛刺＋数据
         }
         /// <summary>
@@ -455,7 +452,6 @@ namespace DeCoderLibrary
             }
 
             int i = 0;
-            i = 0;
             for (; i < len; ++i)
             {
                 KeyValuePair<int, int> kv = UntreatedKeyVals[i];
@@ -528,9 +524,7 @@ namespace DeCoderLibrary
         }
         private void dataAlignment(List<dpubDATACOMPRESS> dcompress, List<dpubDATACOMPRESS> pdcompress, ref bool bUntreatedKeyVals, List<KeyValuePair<int, int>> UntreatedKeyVals, ref bool bKeyVals, List<KeyValuePair<int, int>> KeyVals)
         {
-            bool bret = false;
-            bret = FunInlineBitWidth(dcompress, pdcompress, ref bUntreatedKeyVals, UntreatedKeyVals, ref bKeyVals, KeyVals);           //位宽计算
-            if (!bret) return;
+            FunInlineBitWidth(dcompress, pdcompress, ref bUntreatedKeyVals, UntreatedKeyVals, ref bKeyVals, KeyVals);           //位宽计算
         }
         /// <summary>
         /// Run-length encodes a sample list into segments of equal level. Example: samples
@@ -771,7 +765,6 @@ namespace DeCoderLibrary
             else if (2 == m_decoding.m_CANParam.SdLine)           //类型为2
             {
                 int len = 0, count = 0;
-                int i = 0;
                 len = m_decod.pDcompress01.ToDigitals.Count;
                 count = m_decod.pDcompress11.ToDigitals.Count;
                 // Two empty buffers also end here, before any queue is reset.

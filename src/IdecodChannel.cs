@@ -40,7 +40,7 @@ namespace DeCoderLibrary
             IdecodChannel_Name = IdecodChannelName.None;
             IdecodChannel_nMax = 0;
             IdecodChannel_nMax_Index = 0;
-            IdecodChannel_nMin = byte.MaxValue + 0;
+            IdecodChannel_nMin = byte.MaxValue;
             IdecodChannel_nMin_Index = 0;
             IdecodChannel_ListDatas.Clear();
         }
@@ -142,8 +142,7 @@ namespace DeCoderLibrary
             // 255 is a signal; byte data never swings more than that.
             if (_channelType == IdecodChannelType.Analog)
             {
-                int cSub = 0;
-                cSub = Math.Abs(IdecodChannel_nMax - IdecodChannel_nMin);
+                int cSub = Math.Abs(IdecodChannel_nMax - IdecodChannel_nMin);
                 if (cSub <= 15 || cSub > 255)
                 {
                     bIsRipple = true;

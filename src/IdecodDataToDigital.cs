@@ -27,8 +27,7 @@ namespace DeCoderLibrary
             {
                 return;
             }
-            int iCnt = 0;/*IdecodUSBInter 通道集合中的个数*/
-            iCnt = IdecodUSBInterChannels.IdecodUSBInter_Channels.Count;
+            int iCnt = IdecodUSBInterChannels.IdecodUSBInter_Channels.Count;/*IdecodUSBInter 通道集合中的个数*/
             if (iCnt <= 0)
             {
                 return;
@@ -43,17 +42,15 @@ namespace DeCoderLibrary
                     if (!IdecodChannels_IdecodChannel.IdecodChannelsRipple())
                     {
                         IdecodChannelsToDigitalClass Idecod_ChannelsToDigital = new DeCoderLibrary.IdecodChannelsToDigitalClass();
-                        int tempThreshold = 128;
                         // The starting threshold is the midpoint between the channel's minimum and
                         // maximum. For example, nMin 20 and nMax 220 give (220 - 20) / 2 + 20 =
                         // 120. Integer division rounds down.
-                        tempThreshold = ((IdecodChannels_IdecodChannel.IdecodChannel_nMax - IdecodChannels_IdecodChannel.IdecodChannel_nMin) / 2) + IdecodChannels_IdecodChannel.IdecodChannel_nMin;
+                        int tempThreshold = ((IdecodChannels_IdecodChannel.IdecodChannel_nMax - IdecodChannels_IdecodChannel.IdecodChannel_nMin) / 2) + IdecodChannels_IdecodChannel.IdecodChannel_nMin;
                         // The threshold is stored as a byte, so it only holds values from 0 to
                         // 255. This value is used as is in UART mode.
                         Idecod_ChannelsToDigital.bthreshold = (Byte)tempThreshold;
 
-                        int tBuffSize = 0;/*缓存卡长度*/
-                        tBuffSize = IdecodChannels_IdecodChannel.IdecodChannel_ListDatas.Count;
+                        int tBuffSize = IdecodChannels_IdecodChannel.IdecodChannel_ListDatas.Count;/*缓存卡长度*/
                         Byte bforebyte = 0;
                         Byte btempwater = 0;
                         int tBuffStart = 0; /*数字信号开始   起始的下降沿*/
@@ -111,12 +108,11 @@ namespace DeCoderLibrary
                             {
                                 continue;
                             }
-                            int tempthrerhold = 128;
                             // The mean is moved halfway toward the midpoint twice, so it ends
                             // about three quarters of the way there. For example, a midpoint of
                             // 120 and a mean of 80 give 80 + 20 = 100, then 100 + 10 = 110.
                             // Integer division can leave the result one short.
-                            tempthrerhold = (int)(templongtempthrerhold / tbuffsize);
+                            int tempthrerhold = (int)(templongtempthrerhold / tbuffsize);
                             if (tempThreshold > tempthrerhold)
                             {
                                 tempthrerhold += ((tempThreshold - tempthrerhold) / 2);
@@ -215,8 +211,7 @@ namespace DeCoderLibrary
 
         public void IdecodChannelsToDigital_DeleteDigitalChannel(IdecodChannelName _IdecodChannel_Name)
         {
-            int i = -1;
-            i = IdecodChannelsToDigitalGetDigitalChannel(_IdecodChannel_Name);
+            int i = IdecodChannelsToDigitalGetDigitalChannel(_IdecodChannel_Name);
             // The null flag is recomputed after the removal, so removing the last channel marks
             // the list as empty again.
             if (-1 != i)
@@ -307,8 +302,7 @@ namespace DeCoderLibrary
             {
                 return;
             }
-            int iCount = 0;
-            iCount = IdecodChannelsToDigital.IdecodChannelsToDigital_ChannelsDigital.Count;
+            int iCount = IdecodChannelsToDigital.IdecodChannelsToDigital_ChannelsDigital.Count;
             if (iCount <= 0)
             {
                 return;
@@ -597,8 +591,7 @@ namespace DeCoderLibrary
         private void IdecodChannelsSubsection_Glitch(IdecodChannelsSubsectionPart _part)
         {
             IdecodChannelName IdecodChannel_Name = _part.IdecodChannel_Name;
-            int iCnt = 0;
-            iCnt = _part.IdecodChannelsSubsectionPart_Comprs.Count;
+            int iCnt = _part.IdecodChannelsSubsectionPart_Comprs.Count;
             System.Collections.Generic.List<int> tempIndexs = new System.Collections.Generic.List< int > ();
             IdecodChannelsSubsection_Glitch tempGlitch = new IdecodChannelsSubsection_Glitch();
             tempGlitch.IdecodChannel_Name = IdecodChannel_Name;
@@ -642,8 +635,7 @@ namespace DeCoderLibrary
             {
                 return;
             }
-            int iCnt = 0;
-            iCnt = IdecodChannelsSubsection.IdecodChannelsSubsection_Parts.Count;
+            int iCnt = IdecodChannelsSubsection.IdecodChannelsSubsection_Parts.Count;
             for (int k =0;k< iCnt;k++)
             {
                 // Short runs are removed before the alignment hooks run, so the overrides see only

@@ -50,12 +50,10 @@ namespace DeCoderLibrary
             //A = 1, B = 1; AB = 0;
             //A = 0, B = 0; AB = 0;
             //A = 0, B = 1; AB = 0;
-            int _nA = -1;
-            int _nB = -1;
             // Both chA and chB must have digital data. If either is missing, dual-line decoding is
             // turned off through the flag.
-            _nA = IdecodChannelsToDigitalGetDigitalChannel(IdecodChannelName.chA);
-            _nB = IdecodChannelsToDigitalGetDigitalChannel(IdecodChannelName.chB);
+            int _nA = IdecodChannelsToDigitalGetDigitalChannel(IdecodChannelName.chA);
+            int _nB = IdecodChannelsToDigitalGetDigitalChannel(IdecodChannelName.chB);
             if (-1 == _nA || -1 == _nB)
             {
                 //设置为失败
@@ -99,9 +97,7 @@ namespace DeCoderLibrary
                 = _IdecodChannelsToDigitalClass_0.Idecodchannel.IdecodChannel_nMax;
             _IdecodChannelsToDigitalClass_Union.Idecodchannel.IdecodChannel_nMin
                 = _IdecodChannelsToDigitalClass_0.Idecodchannel.IdecodChannel_nMin;
-            int _nCount = 0;
-            _nCount = _IdecodChannelsToDigitalClass_0.Idecodchannel.IdecodChannel_ListDatas.Count;
-            List<byte> _pListBytes = new List<byte>();
+            int _nCount = _IdecodChannelsToDigitalClass_0.Idecodchannel.IdecodChannel_ListDatas.Count;
             _IdecodChannelsToDigitalClass_Union
                 .Idecodchannel
                 .IdecodChannel_ListDatas.Clear();
@@ -214,11 +210,9 @@ namespace DeCoderLibrary
         /// </summary>
         private void FunInlineFilter(List<KeyValuePair<int, int>> _pKeyVals)
         {
-            int _nCount = 0;
-            _nCount = _pKeyVals.Count;
+            int _nCount = _pKeyVals.Count;
             int i = 0;
             //计算步骤1：删除比特位太小的值
-            i = 0;
             for (; i < _nCount; ++i)
             {
                 KeyValuePair<int, int> _Kv = _pKeyVals[i];
@@ -359,8 +353,6 @@ namespace DeCoderLibrary
         {
             // Empty the basket first, because the same basket objects are reused for every part.
             _Basket.Idecod_BUSBasketInit();
-            int _nCount = 0;
-            _nCount = _nKeyValsCnt;
             float nMaxVal = 0;//次数最大值
             // Accept ratios in the band multiple ± tolerance. Example: multiple 3 and tolerance
             // 0.3 accept widths from 2.7 to 3.3 base widths.
@@ -383,7 +375,7 @@ namespace DeCoderLibrary
             int _nCountVal = 0;
             float _nP = 0;
             float sum = 0;
-            for (; i < _nCount; ++i)
+            for (; i < _nKeyValsCnt; ++i)
             {
                 _nCountVal = KeyVals[i].Value;
                 // Float division keeps fractional ratios. The base is always above 4 samples here,
@@ -548,8 +540,7 @@ namespace DeCoderLibrary
         /// </summary>
         private void Idecod_CANBUS_Overturn(IdecodChannelsSubsectionPart _channelsSubsectionPart)
         {
-            int _nCount = 0;
-            _nCount = _channelsSubsectionPart.IdecodChannelsSubsectionPart_Comprs.Count;
+            int _nCount = _channelsSubsectionPart.IdecodChannelsSubsectionPart_Comprs.Count;
             for (int i = 0; i < _nCount; ++i)
             {
                 // Inverts every group level by XOR with 1. This assumes data is 0 or 1, so the
@@ -1001,8 +992,7 @@ namespace DeCoderLibrary
                             // * 保存完毕后，将找到的组IsOwner设置为True
                             _canResult.CAN_Result_1.Add(RESULE_STRUCT);
                             //过滤掉后面出现重合的数据
-                            int _nCount_temp = 0;
-                            _nCount_temp = i;
+                            int _nCount_temp = i;
                             // Groups from the start up to, but not including, the EOF group are
                             // marked owned. The EOF group itself stays free for later scans.
                             for (i = _iStart; i < _nCount_temp; ++i)
@@ -1458,8 +1448,7 @@ namespace DeCoderLibrary
                                 // * 保存完毕后，将找到的组IsOwner设置为True
                                 _canResult.CAN_Result_1.Add(RESULE_STRUCT);
                                 //过滤掉后面出现重合的数据
-                                int _nCount_temp = 0;
-                                _nCount_temp = i;
+                                int _nCount_temp = i;
                                 for (i = _iStart; i < _nCount_temp; ++i)
                                 {
                                     _Compr[i].IsOwner = true;
@@ -1838,8 +1827,7 @@ namespace DeCoderLibrary
                             RESULE_STRUCT.standard_Or_extension = 1;
                             _canResult.CAN_Result_2.Add(RESULE_STRUCT);
                             //过滤掉后面出现重合的数据
-                            int _nCount_temp = 0;
-                            _nCount_temp = i;
+                            int _nCount_temp = i;
                             for (i = _iStart; i < _nCount_temp; ++i)
                             {
                                 _Compr[i].IsOwner = true;
@@ -2248,8 +2236,7 @@ namespace DeCoderLibrary
                                 // * 保存完毕后，将找到的组IsOwner设置为True
                                 _canResult.CAN_Result_2.Add(RESULE_STRUCT);
                                 //过滤掉后面出现重合的数据
-                                int _nCount_temp = 0;
-                                _nCount_temp = i;
+                                int _nCount_temp = i;
                                 for (i = _iStart; i < _nCount_temp; ++i)
                                 {
                                     _Compr[i].IsOwner = true;
@@ -2430,8 +2417,7 @@ namespace DeCoderLibrary
             IdecodChannelsSubsectionPart _channelsSubsection = null;
             if (1 == _CANParam.SdLine)
             {
-                int _nIndex = -1;
-                _nIndex = IdecodChannelsSubsectionGetChannelsSubsectionPart(IdecodChannelName.chA);
+                int _nIndex = IdecodChannelsSubsectionGetChannelsSubsectionPart(IdecodChannelName.chA);
                 //索引错误，没有chA
                 if (-1 == _nIndex)
                 {
@@ -2450,8 +2436,7 @@ namespace DeCoderLibrary
                 {
                     return;
                 }
-                int _nIndex = -1;
-                _nIndex = IdecodChannelsSubsectionGetChannelsSubsectionPart(
+                int _nIndex = IdecodChannelsSubsectionGetChannelsSubsectionPart(
                     IdecodChannelName.chAchB_Analog_Union);
                 if (-1 == _nIndex)
                 {
@@ -2489,9 +2474,8 @@ namespace DeCoderLibrary
         }
         private void Idecod_CANBUS_ChannelToScreenPixelAgreement_1()
         {
-            int _nCount = 0;
             //解码结果数量
-            _nCount = IdecodChannelsUnion.UnionGlobleIdecodBusResult.CAN_Result.Count;
+            int _nCount = IdecodChannelsUnion.UnionGlobleIdecodBusResult.CAN_Result.Count;
             if (_nCount <= 0)
             {
                 return;
@@ -2542,9 +2526,8 @@ namespace DeCoderLibrary
         }
         private void Idecod_CANBUS_ChannelToScreenPixelAgreement_2()
         {
-            int _nCount = 0;
             //解码结果数量
-            _nCount = IdecodChannelsUnion.UnionGlobleIdecodBusResult.CAN_Result.Count;
+            int _nCount = IdecodChannelsUnion.UnionGlobleIdecodBusResult.CAN_Result.Count;
             if (_nCount <= 0)
             {
                 return;

@@ -140,7 +140,6 @@ namespace DeCoderLibrary
             int k_BaseNumber = 0;
             bool bInBDPart = false;
             bool bEndPart = false;
-            n = 0;
             for (; n < Comprs_Count; n++)
             {
                 IdecodChannelsSubsectionCompr Compr = CP.IdecodChannelsSubsectionPart_Comprs[n];
@@ -798,14 +797,10 @@ namespace DeCoderLibrary
             // The basket is reset first, so each call reflects only the current base width.
             _Basket.Idecod_BUSBasketInit();
 
-            int nKeyValsCnt = 0;
-            nKeyValsCnt = _nKeyValsCnt;
-
             float nCurBaseWidth = nBasenumber;
             int nCurWidth = 0;
 
-            float nMultipleNumber = _nMultipleNumber;
-            nMultipleNumber = _nMultipleNumber + IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;//加大容错
+            float nMultipleNumber = _nMultipleNumber + IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;//加大容错
             if (nMultipleNumber >= float.MaxValue)
             {
                 nMultipleNumber = float.MaxValue;
@@ -824,7 +819,7 @@ namespace DeCoderLibrary
 
             // _nKeyValsCnt must not exceed KeyVals.Count. The callers pass the count taken after
             // filtering.
-            for (int k = 0; k < nKeyValsCnt; k++)
+            for (int k = 0; k < _nKeyValsCnt; k++)
             {
                 nCurWidth = KeyVals[k].Value;
                 _BitWidth_CBitWidth_ = nCurWidth / nCurBaseWidth;
@@ -919,12 +914,10 @@ namespace DeCoderLibrary
         /// </summary>
         private void FunInlineFilter(List<KeyValuePair<int, int>> _pKeyVals)
         {
-            int nBucket = 0;
-            nBucket = _pKeyVals.Count;
+            int nBucket = _pKeyVals.Count;
 
             #region 过滤
             int n = 0;
-            n = 0;
             for (; n < nBucket; n++)
             {
                 KeyValuePair<int, int> KV = _pKeyVals[n];
@@ -1217,8 +1210,7 @@ namespace DeCoderLibrary
         /// </summary>
         private void Idecod_LINBUS_ChannelToScreenPixelAgreement()
         {
-            int cnt = 0;
-            cnt = IdecodChannelsUnion.UnionGlobleIdecodBusResult.LIN_Result.Count;
+            int cnt = IdecodChannelsUnion.UnionGlobleIdecodBusResult.LIN_Result.Count;
             if (cnt <= 0)
             {
                 return;
