@@ -2,7 +2,6 @@ namespace DeCoderLibrary
 {
     using System;
     using System.Collections.Generic;
-    using System.Linq;
 
     public class Decod_process : dpubGloble
     {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using static DeCoderLibrary.dpubGloble;
 
 namespace DeCoderLibrary
 {
@@ -110,7 +109,7 @@ namespace DeCoderLibrary
                 ffmin = IdecodChannel_nMax - (IdecodChannel_nMax * ff);
                 if (dSumAvg >= ffmin && dSumAvg <= ffmax)
                 {
-                    IdecodChannel_nMax = (dSum / dSumCnt);
+                    IdecodChannel_nMax = dSumAvg;
                 }
             }
             dSum = 0;
@@ -134,7 +133,7 @@ namespace DeCoderLibrary
                 ffmin = IdecodChannel_nMin - (IdecodChannel_nMin * ff);
                 if (dSumAvg >= ffmin && dSumAvg <= ffmax)
                 {
-                    IdecodChannel_nMin = (dSum / dSumCnt);
+                    IdecodChannel_nMin = dSumAvg;
                 }
             }
 

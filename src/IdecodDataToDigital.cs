@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace DeCoderLibrary
 {
@@ -9,7 +10,7 @@ namespace DeCoderLibrary
         /// This flag is shared by all instances, like the list it describes.
         /// </summary>
         private static bool bIsNull                                                          = true;
-        public static System.Collections.Generic.List<IdecodChannelsToDigitalClass> IdecodChannelsToDigital_ChannelsDigital = new System.Collections.Generic.List<IdecodChannelsToDigitalClass>();/*通道数据转为数字量*/
+        public static List<IdecodChannelsToDigitalClass> IdecodChannelsToDigital_ChannelsDigital = new List<IdecodChannelsToDigitalClass>();/*通道数据转为数字量*/
 
         /*通道数据转为数字量*/
         private void IdecodChannelsToDigital_ChannelsDigital_Clear()
@@ -41,7 +42,7 @@ namespace DeCoderLibrary
                     // digital channel at all.
                     if (!IdecodChannels_IdecodChannel.IdecodChannelsRipple())
                     {
-                        IdecodChannelsToDigitalClass Idecod_ChannelsToDigital = new DeCoderLibrary.IdecodChannelsToDigitalClass();
+                        IdecodChannelsToDigitalClass Idecod_ChannelsToDigital = new IdecodChannelsToDigitalClass();
                         // The starting threshold is the midpoint between the channel's minimum and
                         // maximum. For example, nMin 20 and nMax 220 give (220 - 20) / 2 + 20 =
                         // 120. Integer division rounds down.
@@ -157,7 +158,7 @@ namespace DeCoderLibrary
                 }
                 else if (IdecodChannels_IdecodChannel.IdecodChannelsNoodle_Type == IdecodChannelType.digital)
                 {
-                    IdecodChannelsToDigitalClass Idecod_ChannelsToDigital = new DeCoderLibrary.IdecodChannelsToDigitalClass();
+                    IdecodChannelsToDigitalClass Idecod_ChannelsToDigital = new IdecodChannelsToDigitalClass();
                     // Digital channels are copied sample for sample without any conversion. A
                     // threshold of 0 marks that no threshold was applied.
                     Idecod_ChannelsToDigital.bthreshold = 0;
@@ -284,7 +285,7 @@ namespace DeCoderLibrary
     public class IdecodChannelsSubsection : IdecodChannelsUnion
     {
         private static bool bIsNull                                                      = true;
-        public static System.Collections.Generic.List<IdecodChannelsSubsectionPart> IdecodChannelsSubsection_Parts = new System.Collections.Generic.List<IdecodChannelsSubsectionPart>();
+        public static List<IdecodChannelsSubsectionPart> IdecodChannelsSubsection_Parts = new List<IdecodChannelsSubsectionPart>();
 
         /*初始化*/
         private void init()
@@ -322,7 +323,7 @@ namespace DeCoderLibrary
                 IdecodChannelsToDigitalClass IdecodChannelsToDigital_ChannelsDigital = IdecodChannelsToDigital.IdecodChannelsToDigital_ChannelsDigital[i];
                 bthreshold = IdecodChannelsToDigital_ChannelsDigital.bthreshold;
                 IdecodChannel Idecodchannel = IdecodChannelsToDigital_ChannelsDigital.Idecodchannel;
-                System.Collections.Generic.List<byte> Idecodchannel_ListDatas = Idecodchannel.IdecodChannel_ListDatas;
+                List<byte> Idecodchannel_ListDatas = Idecodchannel.IdecodChannel_ListDatas;
                 // Channels with no samples produce no part.
                 if (Idecodchannel_ListDatas.Count > 0)
                 {
@@ -558,7 +559,7 @@ namespace DeCoderLibrary
         public static bool IdecodChannelsSubsection_Alignment_Glitch_nP_bGlitch                 = false;
         public static int IdecodChannelsSubsection_Alignment_Glitch_nP_GlitchWid                = 1;
         public static float IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance           = 0.05f;
-        public static System.Collections.Generic.List<IdecodChannelsSubsection_Glitch> IdecodChannelsSubsection_Glitchs = new System.Collections.Generic.List<IdecodChannelsSubsection_Glitch>();
+        public static List<IdecodChannelsSubsection_Glitch> IdecodChannelsSubsection_Glitchs = new List<IdecodChannelsSubsection_Glitch>();
 
         /*私有初始化*/
         private void init_IdecodChannelsSubsection_Glitchs()
@@ -592,7 +593,7 @@ namespace DeCoderLibrary
         {
             IdecodChannelName IdecodChannel_Name = _part.IdecodChannel_Name;
             int iCnt = _part.IdecodChannelsSubsectionPart_Comprs.Count;
-            System.Collections.Generic.List<int> tempIndexs = new System.Collections.Generic.List< int > ();
+            List<int> tempIndexs = new List<int>();
             IdecodChannelsSubsection_Glitch tempGlitch = new IdecodChannelsSubsection_Glitch();
             tempGlitch.IdecodChannel_Name = IdecodChannel_Name;
             for (int k = 0; k < iCnt; k++)

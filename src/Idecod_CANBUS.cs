@@ -110,14 +110,14 @@ namespace DeCoderLibrary
                     _IdecodChannelsToDigitalClass_Union
                     .Idecodchannel
                     .IdecodChannel_ListDatas
-                    .Add((byte)1);
+                    .Add(1);
                 }
                 else
                 {
                     _IdecodChannelsToDigitalClass_Union
                     .Idecodchannel
                     .IdecodChannel_ListDatas
-                    .Add((byte)0);
+                    .Add(0);
                 }
             }
             // The union channel is added to the digital channel list under chAchB_Analog_Union.

@@ -857,12 +857,12 @@ namespace DeCoderLibrary
                 // which of the two is the smaller, single-bit width.
                 if (KV_0.Value >= KV_1.Value)
                 {
-                    BitWidthsBitWidths = (float)KV_0.Value / (float)KV_1.Value;
+                    BitWidthsBitWidths = (float)KV_0.Value / KV_1.Value;
                     kvIsMax = true;
                 }
                 else
                 {
-                    BitWidthsBitWidths = (float)KV_1.Value / (float)KV_0.Value;
+                    BitWidthsBitWidths = (float)KV_1.Value / KV_0.Value;
                     kvIsMax = false;
                 }
 
