@@ -137,12 +137,11 @@ namespace DeCoderLibrary
                 }
             }
 
-            // For analog data, a swing of 15 or less is treated as ripple. A full-scale swing of
-            // 255 is a signal; byte data never swings more than that.
+            // For analog data, a swing of 15 or less is treated as ripple.
             if (_channelType == IdecodChannelType.Analog)
             {
                 int cSub = Math.Abs(IdecodChannel_nMax - IdecodChannel_nMin);
-                if (cSub <= 15 || cSub > 255)
+                if (cSub <= 15)
                 {
                     bIsRipple = true;
                     // Discards the samples, so callers of a ripple channel see an empty list.

@@ -523,10 +523,7 @@ namespace DeCoderLibrary
                         = (int)(index * Idecod_CANBUSBaskets.nBasenumber);
                     //将值赋给
                     _Spart.IdecodChannelsSubsectionPart_Comprs[i].BitWidth = index;
-                    if (!bAmend)
-                    {
-                        bAmend = true;
-                    }
+                    bAmend = true;
                 }
             }
             //检查是否补偿过
@@ -2269,10 +2266,6 @@ namespace DeCoderLibrary
             result.IdecodChannelsNoodle_Name = _channelsSubsection.IdecodChannel_Name;
             result.IdecodChannelsNoodle_Type = _channelsSubsection.IdecodChannelsNoodle_Type;
             result.bthreshold = (byte)Math.Max(_channelsSubsection.IdecodChannel_nMin - 3, 0);
-            if (result.bthreshold <= 0)
-            {
-                result.bthreshold = 0;
-            }
             // The part is inverted at most once, even when both standard and extended frames are
             // decoded. A second call to Overturn would undo the first.
             bool bChangeLine = false;

@@ -125,10 +125,6 @@ namespace DeCoderLibrary
             // The existing comment says this is half a bit wide. It is derived from the channel's
             // minimum width less 3.
             lin_Result.bthreshold = (byte)Math.Max(CP.IdecodChannel_nMin - 3, 0);//半个bit的宽度
-            if (lin_Result.bthreshold <= 0)
-            {
-                lin_Result.bthreshold = 0;
-            }
             LIN_RESULT_DETAILED lin_Result_Detailed;
             int Comprs_Count = CP.IdecodChannelsSubsectionPart_Comprs.Count;
             int n = 0;
