@@ -535,7 +535,7 @@ namespace DeCoderLibrary
             // The run state starts from a placeholder value, and no run is emitted for index 0, so
             // that placeholder is never written out as a segment.
             byte cCurrent = 0x63;     //初始值
-            byte cPrev = 0;
+            byte cSample = 0;
             int cIndex = 0;
             int cps = 0;
             int cpe = 0;
@@ -543,8 +543,8 @@ namespace DeCoderLibrary
 
             for (i = 0; i < clen; ++i)
             {
-                cPrev = digitals[i];
-                if (cPrev == cCurrent)
+                cSample = digitals[i];
+                if (cSample == cCurrent)
                 {
                     cIndex += 1;
                     cpe = i;
@@ -569,7 +569,7 @@ namespace DeCoderLibrary
                         info.dis_e = cpe;
                         dcompress.Add(info);
                     }
-                    cCurrent = cPrev;
+                    cCurrent = cSample;
                     cIndex = 1;
                     cps = i;
                     cpe = i;

@@ -91,21 +91,21 @@ namespace DeCoderLibrary
                             {
                                 continue;
                             }
-                            long templongtempthrerhold = 0;
-                            long tbuffsize = 0;
+                            long tempSampleSum = 0;
+                            long tempSampleCnt = 0;
                             for (; tBuffStart < tBuffEnd; tBuffStart++)
                             {
                                 // Only the first 60000 samples of the span go into the mean. This
                                 // bounds the time spent and keeps the long sum small.
-                                if (tbuffsize >= 60000)
+                                if (tempSampleCnt >= 60000)
                                 {
                                     break;
                                 }
                                 bforebyte = IdecodChannels_IdecodChannel.IdecodChannel_ListDatas[tBuffStart];
-                                templongtempthrerhold += bforebyte;
-                                tbuffsize++;
+                                tempSampleSum += bforebyte;
+                                tempSampleCnt++;
                             }
-                            if (tbuffsize <= 0)
+                            if (tempSampleCnt <= 0)
                             {
                                 continue;
                             }
@@ -113,24 +113,24 @@ namespace DeCoderLibrary
                             // about three quarters of the way there. For example, a midpoint of
                             // 120 and a mean of 80 give 80 + 20 = 100, then 100 + 10 = 110.
                             // Integer division can leave the result one short.
-                            int tempthrerhold = (int)(templongtempthrerhold / tbuffsize);
-                            if (tempThreshold > tempthrerhold)
+                            int tempMeanThreshold = (int)(tempSampleSum / tempSampleCnt);
+                            if (tempThreshold > tempMeanThreshold)
                             {
-                                tempthrerhold += ((tempThreshold - tempthrerhold) / 2);
+                                tempMeanThreshold += ((tempThreshold - tempMeanThreshold) / 2);
                             }
-                            else if (tempthrerhold > tempThreshold)
+                            else if (tempMeanThreshold > tempThreshold)
                             {
-                                tempthrerhold -= ((tempthrerhold - tempThreshold) / 2);
+                                tempMeanThreshold -= ((tempMeanThreshold - tempThreshold) / 2);
                             }
-                            if (tempThreshold > tempthrerhold)
+                            if (tempThreshold > tempMeanThreshold)
                             {
-                                tempthrerhold += ((tempThreshold - tempthrerhold) / 2);
+                                tempMeanThreshold += ((tempThreshold - tempMeanThreshold) / 2);
                             }
-                            else if (tempthrerhold > tempThreshold)
+                            else if (tempMeanThreshold > tempThreshold)
                             {
-                                tempthrerhold -= ((tempthrerhold - tempThreshold) / 2);
+                                tempMeanThreshold -= ((tempMeanThreshold - tempThreshold) / 2);
                             }
-                            Idecod_ChannelsToDigital.bthreshold = (Byte)tempthrerhold;
+                            Idecod_ChannelsToDigital.bthreshold = (Byte)tempMeanThreshold;
                         }
                         Idecod_ChannelsToDigital.Idecodchannel.IdecodChannelsNoodle_Type = IdecodChannels_IdecodChannel.IdecodChannelsNoodle_Type;
                         Idecod_ChannelsToDigital.Idecodchannel.IdecodChannel_Name = IdecodChannels_IdecodChannel.IdecodChannel_Name;
@@ -309,8 +309,8 @@ namespace DeCoderLibrary
                 return;
             }
             // The value 99 is never 0 or 1, so the first sample always starts a new run.
-            byte tempWater = 99;
-            Byte bWater = 0;
+            byte tempLevel = 99;
+            Byte bLevel = 0;
             int tempCount = 0;
             int tempStartDistance = 0;
             int tempEndDistance = 0;
@@ -327,16 +327,16 @@ namespace DeCoderLibrary
                 // Channels with no samples produce no part.
                 if (Idecodchannel_ListDatas.Count > 0)
                 {
-                    tempWater = 99;
-                    bWater = 0;
+                    tempLevel = 99;
+                    bLevel = 0;
                     tempCount = 0;
                     tempStartDistance = 0;
                     tempEndDistance = 0;
                     IdecodChannelsSubsectionPart IdecodChannelsSubsection_Part = new IdecodChannelsSubsectionPart();
                     for (j = 0; j < Idecodchannel_ListDatas.Count; j++)
                     {
-                        bWater = Idecodchannel_ListDatas[j];
-                        if (bWater == tempWater)
+                        bLevel = Idecodchannel_ListDatas[j];
+                        if (bLevel == tempLevel)
                         {
                             tempCount++;
                             tempEndDistance = j;/*当前结束*/
@@ -355,13 +355,13 @@ namespace DeCoderLibrary
                                 IdecodChannelsSubsection_Compr.IsScreenPx = false;
                                 IdecodChannelsSubsection_Compr.nXpx_s = 0;
                                 IdecodChannelsSubsection_Compr.nXpx_e = 0;
-                                IdecodChannelsSubsection_Compr.data = tempWater;
+                                IdecodChannelsSubsection_Compr.data = tempLevel;
                                 IdecodChannelsSubsection_Compr.count = tempCount;
                                 IdecodChannelsSubsection_Compr.dis_s = tempStartDistance;
                                 IdecodChannelsSubsection_Compr.dis_e = tempEndDistance;
                                 IdecodChannelsSubsection_Part.IdecodChannelsSubsectionPart_Comprs.Add(IdecodChannelsSubsection_Compr);
                             }
-                            tempWater = bWater;
+                            tempLevel = bLevel;
                             tempCount = 1;
                             tempStartDistance = j;/*下次开始*/
                             tempEndDistance = j;
@@ -377,7 +377,7 @@ namespace DeCoderLibrary
                     IdecodChannelsSubsection_Compr.IsScreenPx = false;
                     IdecodChannelsSubsection_Compr.nXpx_s = 0;
                     IdecodChannelsSubsection_Compr.nXpx_e = 0;
-                    IdecodChannelsSubsection_Compr.data = tempWater;
+                    IdecodChannelsSubsection_Compr.data = tempLevel;
                     IdecodChannelsSubsection_Compr.count = tempCount;
                     // After the loop, j equals the number of samples. The last run therefore ends
                     // at j, which is one past its final sample, and starts at j - count.
@@ -470,8 +470,8 @@ namespace DeCoderLibrary
         {
             int iCnt = _part.IdecodChannelsSubsectionPart_Comprs.Count;
             int tStartDistance = 0;
-            int texddistance = 0;
-            int tempTemp = 0;
+            int tEndDistance = 0;
+            int tOffset = 0;
 
             for (int j = 0; j < iCnt; j++)
             {
@@ -481,34 +481,34 @@ namespace DeCoderLibrary
                 if ((part_Compr.dis_s >= IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart) && (part_Compr.dis_e <= IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
                 {
                     tStartDistance = part_Compr.dis_s;
-                    texddistance = part_Compr.dis_e;
+                    tEndDistance = part_Compr.dis_e;
                     /*完全在缓存中*/
-                    tempTemp = tStartDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
-                    part_Compr.nXpx_s = (tempTemp * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
-                    tempTemp = texddistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
-                    part_Compr.nXpx_e = (tempTemp * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
+                    tOffset = tStartDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    part_Compr.nXpx_s = (tOffset * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
+                    tOffset = tEndDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    part_Compr.nXpx_e = (tOffset * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
                     part_Compr.IsScreenPx = true;
                 }
                 else if ((part_Compr.dis_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart) && (part_Compr.dis_e >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart)
                         && (part_Compr.dis_e <= IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
                 {
                     tStartDistance = 0;
-                    texddistance = part_Compr.dis_e;
+                    tEndDistance = part_Compr.dis_e;
                     /*开始点在到缓存外*/
                     part_Compr.nXpx_s = 0;
-                    tempTemp = texddistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
-                    part_Compr.nXpx_e = (tempTemp * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
+                    tOffset = tEndDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    part_Compr.nXpx_e = (tOffset * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
                     part_Compr.IsScreenPx = true;
                 }
                 else if ((part_Compr.dis_s <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd) && (part_Compr.dis_e > IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd))
                 {
                     tStartDistance = Math.Max(part_Compr.dis_s, IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
-                    texddistance = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
+                    tEndDistance = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
                     /*结束点到缓存外*/
-                    tempTemp = tStartDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
-                    part_Compr.nXpx_s = (tempTemp * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
-                    tempTemp = texddistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
-                    part_Compr.nXpx_e = (tempTemp * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
+                    tOffset = tStartDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    part_Compr.nXpx_s = (tOffset * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
+                    tOffset = tEndDistance - IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    part_Compr.nXpx_e = (tOffset * IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px);
                     part_Compr.IsScreenPx = true;
                 }
                 else
@@ -665,8 +665,8 @@ namespace DeCoderLibrary
             int tempIndex = -1;
             for (int k = 0; k < IdecodChannelsSubsection_Glitchs.Count; k++)
             {
-                IdecodChannelsSubsection_Glitch temIdecodChannelsSubsection_Glitch = IdecodChannelsSubsection_Glitchs[k];
-                if (temIdecodChannelsSubsection_Glitch.IdecodChannel_Name == IdecodChannel_Name)
+                IdecodChannelsSubsection_Glitch tempIdecodChannelsSubsection_Glitch = IdecodChannelsSubsection_Glitchs[k];
+                if (tempIdecodChannelsSubsection_Glitch.IdecodChannel_Name == IdecodChannel_Name)
                 {
                     tempIndex = k;
                     break;

@@ -406,18 +406,18 @@ namespace DeCoderLibrary
                 float _nP = 0.25f;//0.25
                 float _nP_0 = 0f;
                 float _nP_1 = 0f;//倍率，1/0
-                float _nP_Aduio = 0f;//计算记录比特位比值用的,最小为1，最大为9
+                float _nP_Ratio = 0f;//计算记录比特位比值用的,最小为1，最大为9
                 bool bBitHigh = true;//比特位的高低，1为高电平，0为低电平
                 // With the ascending sort above, KV_0 is never the narrower one, so this branch is
                 // the one taken and the narrower KV_1 becomes the base.
                 if (KV_0.Value >= KV_1.Value)
                 {
-                    _nP_Aduio = (float)KV_0.Value / KV_1.Value;
+                    _nP_Ratio = (float)KV_0.Value / KV_1.Value;
                     bBitHigh = true;
                 }
                 else
                 {
-                    _nP_Aduio = (float)KV_1.Value / KV_0.Value;
+                    _nP_Ratio = (float)KV_1.Value / KV_0.Value;
                     bBitHigh = false;
                 }
                 // A ratio below 1.75 or above 9.25 matches no multiple, and the base is left
@@ -426,7 +426,7 @@ namespace DeCoderLibrary
                 {
                     _nP_0 = n - _nP;
                     _nP_1 = n + _nP;
-                    if (_nP_Aduio >= _nP_0 && _nP_Aduio <= _nP_1)
+                    if (_nP_Ratio >= _nP_0 && _nP_Ratio <= _nP_1)
                     {
                         if (bBitHigh)
                         {

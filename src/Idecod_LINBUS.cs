@@ -133,7 +133,7 @@ namespace DeCoderLibrary
             int k_endIndex = 0;
             int k_Cyc = 0;
             int k_Datacnt = 0;
-            int k_BaseNumber = 0;
+            int k_BitsLeft = 0;
             bool bInBDPart = false;
             bool bEndPart = false;
             for (; n < Comprs_Count; n++)
@@ -276,10 +276,10 @@ namespace DeCoderLibrary
                                                                                                 lin_Result_Detailed.FrameId_Start_e = lin_Result_Detailed.FrameId_Start_s + Compr.count / Compr.BitWidth;
                                                                                                 lin_Result_Detailed.FrameId_s = lin_Result_Detailed.FrameId_Start_e;
 
-                                                                                                // k_BaseNumber counts the bit slots still unread in
+                                                                                                // k_BitsLeft counts the bit slots still unread in
                                                                                                 // the current run. One slot of this run was used by
                                                                                                 // the start bit.
-                                                                                                k_BaseNumber = Compr.BitWidth - 1;
+                                                                                                k_BitsLeft = Compr.BitWidth - 1;
                                                                                                 k_endIndex = 8;//帧id结束cyc
                                                                                                 k_Cyc = 0;
                                                                                                 k_index = n + 2 + 10;
@@ -287,7 +287,7 @@ namespace DeCoderLibrary
                                                                                                 // If the start bit used the whole run, reading moves
                                                                                                 // to the next run. If there is no next run, this
                                                                                                 // break is dropped.
-                                                                                                if (k_BaseNumber <= 0)
+                                                                                                if (k_BitsLeft <= 0)
                                                                                                 {
                                                                                                     k_index++;
                                                                                                     if (k_index + 1 > Comprs_Count)
@@ -295,7 +295,7 @@ namespace DeCoderLibrary
                                                                                                         continue;
                                                                                                     }
                                                                                                     Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                    k_BaseNumber = Compr.BitWidth;
+                                                                                                    k_BitsLeft = Compr.BitWidth;
                                                                                                 }
                                                                                                 // Reads 8 bits least significant bit first. Each bit
                                                                                                 // is shifted in at bit 7 and moves down, so after
@@ -310,9 +310,9 @@ namespace DeCoderLibrary
                                                                                                     {
                                                                                                         lin_Result_Detailed.FrameId_Data |= 0x80;
                                                                                                     }
-                                                                                                    k_BaseNumber--;
+                                                                                                    k_BitsLeft--;
                                                                                                     k_Cyc++;
-                                                                                                    if (k_BaseNumber <= 0)
+                                                                                                    if (k_BitsLeft <= 0)
                                                                                                     {
                                                                                                         k_index++;
                                                                                                         // If the runs end in the middle of the ID byte,
@@ -325,7 +325,7 @@ namespace DeCoderLibrary
                                                                                                         }
 
                                                                                                         Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                        k_BaseNumber = Compr.BitWidth;
+                                                                                                        k_BitsLeft = Compr.BitWidth;
                                                                                                     }
                                                                                                 }
                                                                                                 while (k_Cyc != k_endIndex);
@@ -336,7 +336,7 @@ namespace DeCoderLibrary
                                                                                                     // the frame will be added to the results.
                                                                                                     bInBDPart = true;
 
-                                                                                                    if (k_BaseNumber <= 0)
+                                                                                                    if (k_BitsLeft <= 0)
                                                                                                     {
                                                                                                         k_index++;
                                                                                                         if (k_index + 1 > Comprs_Count)
@@ -346,7 +346,7 @@ namespace DeCoderLibrary
                                                                                                         }
 
                                                                                                         Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                        k_BaseNumber = Compr.BitWidth;
+                                                                                                        k_BitsLeft = Compr.BitWidth;
                                                                                                     }
 
                                                                                                     ///////////////////////计算p0
@@ -358,7 +358,7 @@ namespace DeCoderLibrary
                                                                                                         // example, with dis_s 500, count 40 and BitWidth 4,
                                                                                                         // if 1 slot remains then 3 were used, so the end is
                                                                                                         // 500 + 10 × 3 = 530.
-                                                                                                        lin_Result_Detailed.FrameId_e = Compr.dis_s + (Compr.count / Compr.BitWidth) * (Compr.BitWidth - k_BaseNumber);
+                                                                                                        lin_Result_Detailed.FrameId_e = Compr.dis_s + (Compr.count / Compr.BitWidth) * (Compr.BitWidth - k_BitsLeft);
 
                                                                                                         // The two parity bits are the last two bit times
                                                                                                         // before the ID end. Each is drawn one estimated bit
@@ -386,9 +386,9 @@ namespace DeCoderLibrary
                                                                                                         // run, the stop bit is the whole next run. Otherwise
                                                                                                         // it is the next bit time inside the current high
                                                                                                         // run, right after P1.
-                                                                                                        if (k_BaseNumber >= 0)
+                                                                                                        if (k_BitsLeft >= 0)
                                                                                                         {
-                                                                                                            if (0 == k_BaseNumber)
+                                                                                                            if (0 == k_BitsLeft)
                                                                                                             {
                                                                                                                 k_index++;
                                                                                                                 if (k_index + 1 > Comprs_Count)
@@ -403,13 +403,13 @@ namespace DeCoderLibrary
                                                                                                             {
                                                                                                                 lin_Result_Detailed.FrameId_Stop_s = lin_Result_Detailed.FrameId_P1_e;
                                                                                                                 lin_Result_Detailed.FrameId_Stop_e = lin_Result_Detailed.FrameId_Stop_s + nBaseNumber;
-                                                                                                                k_BaseNumber--;
+                                                                                                                k_BitsLeft--;
                                                                                                             }
 
                                                                                                             // k_Datacnt tracks the last run index this frame has
                                                                                                             // used. Runs up to it are marked IsOwner at the end.
                                                                                                             k_Datacnt = k_index;
-                                                                                                            if (k_BaseNumber <= 0)
+                                                                                                            if (k_BitsLeft <= 0)
                                                                                                             {
                                                                                                                 k_index++;
                                                                                                                 if (k_index + 1 > Comprs_Count)
@@ -417,7 +417,7 @@ namespace DeCoderLibrary
                                                                                                                     continue;
                                                                                                                 }
                                                                                                                 Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                                k_BaseNumber = Compr.BitWidth;
+                                                                                                                k_BitsLeft = Compr.BitWidth;
                                                                                                             }
                                                                                                             else
                                                                                                             {
@@ -425,9 +425,9 @@ namespace DeCoderLibrary
                                                                                                                 // time is cut to one remaining slot. The rest of the
                                                                                                                 // idle time is then read as a single inter-byte
                                                                                                                 // space, not as many separate bits.
-                                                                                                                if (k_BaseNumber > 1)
+                                                                                                                if (k_BitsLeft > 1)
                                                                                                                 {
-                                                                                                                    k_BaseNumber = 1;
+                                                                                                                    k_BitsLeft = 1;
                                                                                                                 }
 
                                                                                                             }
@@ -474,8 +474,8 @@ namespace DeCoderLibrary
                                                                                                                         // number of slots already used times the bit width.
                                                                                                                         // The last slot is stretched to the run's end, so
                                                                                                                         // rounding never leaves a gap.
-                                                                                                                        LIN_Result_Detailed_DataField.InterByteSpace_Data_s = Compr.dis_s + (Compr.BitWidth - k_BaseNumber) * nBaseNumber;
-                                                                                                                        if (1 == k_BaseNumber)
+                                                                                                                        LIN_Result_Detailed_DataField.InterByteSpace_Data_s = Compr.dis_s + (Compr.BitWidth - k_BitsLeft) * nBaseNumber;
+                                                                                                                        if (1 == k_BitsLeft)
                                                                                                                         {
                                                                                                                             LIN_Result_Detailed_DataField.InterByteSpace_Data_e = Compr.dis_e;
                                                                                                                         }
@@ -485,8 +485,8 @@ namespace DeCoderLibrary
                                                                                                                         }
                                                                                                                     }
 
-                                                                                                                    k_BaseNumber--;
-                                                                                                                    if (k_BaseNumber <= 0)
+                                                                                                                    k_BitsLeft--;
+                                                                                                                    if (k_BitsLeft <= 0)
                                                                                                                     {
                                                                                                                         k_index++;
                                                                                                                         if (k_index + 1 > Comprs_Count)
@@ -495,7 +495,7 @@ namespace DeCoderLibrary
                                                                                                                             break;
                                                                                                                         }
                                                                                                                         Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                                        k_BaseNumber = Compr.BitWidth;
+                                                                                                                        k_BitsLeft = Compr.BitWidth;
                                                                                                                     }
                                                                                                                 }
                                                                                                                 else
@@ -542,8 +542,8 @@ namespace DeCoderLibrary
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
-                                                                                                                    LIN_Result_Detailed_DataField.DataField_s_s = Compr.dis_s + (Compr.BitWidth - k_BaseNumber) * nBaseNumber;
-                                                                                                                    if (1 == k_BaseNumber)
+                                                                                                                    LIN_Result_Detailed_DataField.DataField_s_s = Compr.dis_s + (Compr.BitWidth - k_BitsLeft) * nBaseNumber;
+                                                                                                                    if (1 == k_BitsLeft)
                                                                                                                     {
                                                                                                                         LIN_Result_Detailed_DataField.DataField_s_e = Compr.dis_e;
                                                                                                                     }
@@ -552,8 +552,8 @@ namespace DeCoderLibrary
                                                                                                                         LIN_Result_Detailed_DataField.DataField_s_e = LIN_Result_Detailed_DataField.DataField_s_s + nBaseNumber;
                                                                                                                     }
                                                                                                                 }
-                                                                                                                k_BaseNumber--;
-                                                                                                                if (k_BaseNumber <= 0)
+                                                                                                                k_BitsLeft--;
+                                                                                                                if (k_BitsLeft <= 0)
                                                                                                                 {
                                                                                                                     k_index++;
                                                                                                                     if (k_index + 1 > Comprs_Count)
@@ -562,7 +562,7 @@ namespace DeCoderLibrary
                                                                                                                         break;
                                                                                                                     }
                                                                                                                     Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                                    k_BaseNumber = Compr.BitWidth;
+                                                                                                                    k_BitsLeft = Compr.BitWidth;
                                                                                                                 }
 
                                                                                                                 // Data bits begin where the start bit ends.
@@ -581,9 +581,9 @@ namespace DeCoderLibrary
                                                                                                                     {
                                                                                                                         LIN_Result_Detailed_DataField.DataField_Data |= 0x80;
                                                                                                                     }
-                                                                                                                    k_BaseNumber--;
+                                                                                                                    k_BitsLeft--;
                                                                                                                     k_Cyc++;
-                                                                                                                    if (k_BaseNumber <= 0)
+                                                                                                                    if (k_BitsLeft <= 0)
                                                                                                                     {
                                                                                                                         k_index++;
                                                                                                                         if (k_index + 1 > Comprs_Count)
@@ -592,7 +592,7 @@ namespace DeCoderLibrary
                                                                                                                             break;
                                                                                                                         }
                                                                                                                         Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                                        k_BaseNumber = Compr.BitWidth;
+                                                                                                                        k_BitsLeft = Compr.BitWidth;
                                                                                                                     }
                                                                                                                 }
                                                                                                                 while (k_Cyc != k_endIndex);
@@ -609,7 +609,7 @@ namespace DeCoderLibrary
                                                                                                                 // The data bits end at the current slot inside the
                                                                                                                 // current run, the same slot arithmetic as the ID
                                                                                                                 // end.
-                                                                                                                LIN_Result_Detailed_DataField.DataField_Data_e = Compr.dis_s + (Compr.BitWidth - k_BaseNumber) * nBaseNumber;
+                                                                                                                LIN_Result_Detailed_DataField.DataField_Data_e = Compr.dis_s + (Compr.BitWidth - k_BitsLeft) * nBaseNumber;
 
                                                                                                                 // A stop bit that is not high ends the frame. The
                                                                                                                 // byte just read is not added.
@@ -627,8 +627,8 @@ namespace DeCoderLibrary
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
-                                                                                                                    LIN_Result_Detailed_DataField.DataField_Data_Stop_s = Compr.dis_s + (Compr.BitWidth - k_BaseNumber) * nBaseNumber;
-                                                                                                                    if (1 == k_BaseNumber)
+                                                                                                                    LIN_Result_Detailed_DataField.DataField_Data_Stop_s = Compr.dis_s + (Compr.BitWidth - k_BitsLeft) * nBaseNumber;
+                                                                                                                    if (1 == k_BitsLeft)
                                                                                                                     {
                                                                                                                         LIN_Result_Detailed_DataField.DataField_Data_Stop_e = Compr.dis_e;
                                                                                                                     }
@@ -640,8 +640,8 @@ namespace DeCoderLibrary
                                                                                                                 // The stop bit is the last run this byte is known to
                                                                                                                 // use, so ownership reaches up to it.
                                                                                                                 k_Datacnt = k_index;
-                                                                                                                k_BaseNumber--;
-                                                                                                                if (k_BaseNumber <= 0)
+                                                                                                                k_BitsLeft--;
+                                                                                                                if (k_BitsLeft <= 0)
                                                                                                                 {
                                                                                                                     k_index++;
                                                                                                                     if (k_index + 1 > Comprs_Count)
@@ -650,16 +650,16 @@ namespace DeCoderLibrary
                                                                                                                         break;
                                                                                                                     }
                                                                                                                     Compr = CP.IdecodChannelsSubsectionPart_Comprs[k_index];
-                                                                                                                    k_BaseNumber = Compr.BitWidth;
+                                                                                                                    k_BitsLeft = Compr.BitWidth;
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
                                                                                                                     // Same clamp as after the ID stop: the rest of a
                                                                                                                     // long high run counts as one slot, which the next
                                                                                                                     // pass uses for inter-byte space.
-                                                                                                                    if (k_BaseNumber > 1)
+                                                                                                                    if (k_BitsLeft > 1)
                                                                                                                     {
-                                                                                                                        k_BaseNumber = 1;
+                                                                                                                        k_BitsLeft = 1;
                                                                                                                     }
 
                                                                                                                 }
@@ -796,41 +796,41 @@ namespace DeCoderLibrary
             float nCurBaseWidth = nBasenumber;
             int nCurWidth = 0;
 
-            float nMultipleNumber = _nMultipleNumber + IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;//加大容错
-            if (nMultipleNumber >= float.MaxValue)
+            float nMaxVal = _nMultipleNumber + IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;//加大容错
+            if (nMaxVal >= float.MaxValue)
             {
-                nMultipleNumber = float.MaxValue;
+                nMaxVal = float.MaxValue;
             }
 
-            float MinMultipleNumber = _nMultipleNumber - IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;
+            float nMinVal = _nMultipleNumber - IdecodChannelsSubsection_Alignment_Glitch.IdecodChannelsSubsection_Alignment_Glitch_nP_BitTolerance;
             // The lower bound is clamped at 0, so a tolerance larger than the multiple only widens
             // the range downward and never makes it negative.
-            if (MinMultipleNumber <= 0)
+            if (nMinVal <= 0)
             {
-                MinMultipleNumber = 0;
+                nMinVal = 0;
             }
 
-            float nCurMulNumber = 0;
-            float _BitWidth_CBitWidth_ = 0;
+            float nWidthSum = 0;
+            float nRatio = 0;
 
             // _nKeyValsCnt must not exceed KeyVals.Count. The callers pass the count taken after
             // filtering.
             for (int k = 0; k < _nKeyValsCnt; k++)
             {
                 nCurWidth = KeyVals[k].Value;
-                _BitWidth_CBitWidth_ = nCurWidth / nCurBaseWidth;
+                nRatio = nCurWidth / nCurBaseWidth;
 
-                if (_BitWidth_CBitWidth_ >= MinMultipleNumber && _BitWidth_CBitWidth_ <= nMultipleNumber)
+                if (nRatio >= nMinVal && nRatio <= nMaxVal)
                 {
                     _Basket.PushBUSBasketVal(nCurWidth);
                     // Each distinct width is added once, whatever its occurrence count. The
                     // returned sum therefore averages the distinct widths, not the samples.
-                    nCurMulNumber += nCurWidth;
+                    nWidthSum += nCurWidth;
 
                 }
 
             }
-            return nCurMulNumber;
+            return nWidthSum;
         }
 
         /// <summary>
@@ -844,31 +844,30 @@ namespace DeCoderLibrary
         {
             if (KV_0.Key >= 2 && KV_1.Key >= 2)//两者都至少出现2次
             {
-                float MinMultipleNumber = 0.25f;//容差
-                float DownLimitWBitWidths = 0;
-                float UpperLimitBitWidths = 0;
-                float BitWidthsBitWidths = 0;
+                float nTolerance = 0.25f;//容差
+                float nDownLimit = 0;
+                float nUpperLimit = 0;
+                float nRatio = 0;
                 bool kvIsMax = true;
                 // The ratio is always larger over smaller, so it is at least 1. kvIsMax records
                 // which of the two is the smaller, single-bit width.
                 if (KV_0.Value >= KV_1.Value)
                 {
-                    BitWidthsBitWidths = (float)KV_0.Value / KV_1.Value;
+                    nRatio = (float)KV_0.Value / KV_1.Value;
                     kvIsMax = true;
                 }
                 else
                 {
-                    BitWidthsBitWidths = (float)KV_1.Value / KV_0.Value;
+                    nRatio = (float)KV_1.Value / KV_0.Value;
                     kvIsMax = false;
                 }
 
-                DownLimitWBitWidths = (1 - MinMultipleNumber);
-                UpperLimitBitWidths = (1 + MinMultipleNumber);
+                nDownLimit = (1 - nTolerance);
+                nUpperLimit = (1 + nTolerance);
 
-                if (BitWidthsBitWidths >= DownLimitWBitWidths && BitWidthsBitWidths <= UpperLimitBitWidths)
+                if (nRatio >= nDownLimit && nRatio <= nUpperLimit)
                 {
-                    BitWidthsBitWidths = (KV_0.Value + KV_1.Value) / 2f;
-                    nBaseNumber = BitWidthsBitWidths;
+                    nBaseNumber = (KV_0.Value + KV_1.Value) / 2f;
 
                     return;
                 }
@@ -876,10 +875,10 @@ namespace DeCoderLibrary
                 // Ratios of 10 or more, or those between the bands, leave the base unchanged.
                 for (int k = 2; k < 10; k++)
                 {
-                    DownLimitWBitWidths = k - MinMultipleNumber;
-                    UpperLimitBitWidths = k + MinMultipleNumber;
+                    nDownLimit = k - nTolerance;
+                    nUpperLimit = k + nTolerance;
 
-                    if (BitWidthsBitWidths >= DownLimitWBitWidths && BitWidthsBitWidths <= UpperLimitBitWidths)
+                    if (nRatio >= nDownLimit && nRatio <= nUpperLimit)
                     {
                         if (kvIsMax)
                         {
@@ -910,11 +909,11 @@ namespace DeCoderLibrary
         /// </summary>
         private void FunInlineFilter(List<KeyValuePair<int, int>> _pKeyVals)
         {
-            int nBucket = _pKeyVals.Count;
+            int nKeyValsCnt = _pKeyVals.Count;
 
             #region 过滤
             int n = 0;
-            for (; n < nBucket; n++)
+            for (; n < nKeyValsCnt; n++)
             {
                 KeyValuePair<int, int> KV = _pKeyVals[n];
                 // Widths of Idecod_LINBUS_FilterBitMinWidth samples or fewer are left out. With
@@ -924,15 +923,15 @@ namespace DeCoderLibrary
                     KeyVals.Add(new KeyValuePair<int, int>(_pKeyVals[n].Key, _pKeyVals[n].Value));
                 }
             }
-            nBucket = KeyVals.Count;
-            if (nBucket <= 0)
+            nKeyValsCnt = KeyVals.Count;
+            if (nKeyValsCnt <= 0)
             {
                 return;
             }
 
             // Removal runs from the end, so that removing an entry does not shift the entries not
             // yet checked.
-            n = nBucket - 1;
+            n = nKeyValsCnt - 1;
             while (n >= 0)
             {
                 KeyValuePair<int, int> KV = KeyVals[n];
@@ -943,10 +942,10 @@ namespace DeCoderLibrary
                 n--;
             }
 
-            // nBucket is updated after filtering. Every basket call below depends on it matching
+            // nKeyValsCnt is updated after filtering. Every basket call below depends on it matching
             // KeyVals.Count.
-            nBucket = KeyVals.Count;
-            if (nBucket <= 0)
+            nKeyValsCnt = KeyVals.Count;
+            if (nKeyValsCnt <= 0)
             {
                 return;
             }
@@ -960,7 +959,7 @@ namespace DeCoderLibrary
             #endregion
 
             float nCurBaseWidth = 0;
-            float nCurMulNumber = 0;
+            float nWidthSum = 0;
 
             // The most frequent width is the first guess for one bit, since single-bit runs are
             // usually the most common.
@@ -972,7 +971,7 @@ namespace DeCoderLibrary
             {
                 List<KeyValuePair<int, int>> SelectKV = new List<KeyValuePair<int, int>>();
                 int k;
-                for (k = 0; k < nBucket; k++)
+                for (k = 0; k < nKeyValsCnt; k++)
                 {
                     KeyValuePair<int, int> CurKV = KeyVals[k];
                     // Only widths seen at least 3 times are trusted for the correction.
@@ -1000,28 +999,28 @@ namespace DeCoderLibrary
 
             }
             #endregion
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 1f, Idecod_LINBUSBaskets.Basket_1);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 1f, Idecod_LINBUSBaskets.Basket_1);
             // nBasenumber is only stored when Basket_1 received at least one width. Otherwise it
             // keeps the value set by the basket init.
             if (Idecod_LINBUSBaskets.Basket_1.Basket.Count > 0)//有基数矫正
             {
                 // The averaged one-bit width is what the later baskets and the decoder use. For
                 // example, if widths 9, 10 and 11 fall in Basket_1, the sum of 30 over 3 gives 10.
-                nCurBaseWidth = nCurMulNumber / Idecod_LINBUSBaskets.Basket_1.Basket.Count;//求出基数
+                nCurBaseWidth = nWidthSum / Idecod_LINBUSBaskets.Basket_1.Basket.Count;//求出基数
                 Idecod_LINBUSBaskets.nBasenumber = nCurBaseWidth;
                 // Basket_2 is only filled after a refined base exists. Baskets 3 to 10 are filled
                 // every time, using whatever base is current at that point.
-                nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 2f, Idecod_LINBUSBaskets.Basket_2);
+                nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 2f, Idecod_LINBUSBaskets.Basket_2);
             }
 
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 3f, Idecod_LINBUSBaskets.Basket_3);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 4f, Idecod_LINBUSBaskets.Basket_4);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 5f, Idecod_LINBUSBaskets.Basket_5);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 6f, Idecod_LINBUSBaskets.Basket_6);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 7f, Idecod_LINBUSBaskets.Basket_7);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 8f, Idecod_LINBUSBaskets.Basket_8);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 9f, Idecod_LINBUSBaskets.Basket_9);
-            nCurMulNumber = FunInlineBasket(nCurBaseWidth, nBucket, 10f, Idecod_LINBUSBaskets.Basket_10);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 3f, Idecod_LINBUSBaskets.Basket_3);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 4f, Idecod_LINBUSBaskets.Basket_4);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 5f, Idecod_LINBUSBaskets.Basket_5);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 6f, Idecod_LINBUSBaskets.Basket_6);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 7f, Idecod_LINBUSBaskets.Basket_7);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 8f, Idecod_LINBUSBaskets.Basket_8);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 9f, Idecod_LINBUSBaskets.Basket_9);
+            nWidthSum = FunInlineBasket(nCurBaseWidth, nKeyValsCnt, 10f, Idecod_LINBUSBaskets.Basket_10);
 
 
             /////////////Basket_X
@@ -1029,7 +1028,7 @@ namespace DeCoderLibrary
             {
                 int nCurVal = 0;
                 int nValIndex = -1;
-                for (int k = 0; k < nBucket; k++)
+                for (int k = 0; k < nKeyValsCnt; k++)
                 {
                     nCurVal = KeyVals[k].Value;
 
