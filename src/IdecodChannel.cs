@@ -20,7 +20,7 @@ namespace DeCoderLibrary
         /// <summary>
         /// Starts at 255 so that any byte sample lowers it. Init sets the same value again.
         /// </summary>
-        public int IdecodChannel_nMin = 255;
+        public int IdecodChannel_nMin = byte.MaxValue;
         private int IdecodChannel_nMin_Index;
         public List<Byte> IdecodChannel_ListDatas = new List<byte>();
         /// <summary>

@@ -122,8 +122,6 @@ namespace DeCoderLibrary
             LIN_RESULT lin_Result = new LIN_RESULT();
             lin_Result.IdecodChannelsNoodle_Name = CP.IdecodChannel_Name;
             lin_Result.IdecodChannelsNoodle_Type = CP.IdecodChannelsNoodle_Type;
-            // The existing comment says this is half a bit wide. It is derived from the channel's
-            // minimum width less 3.
             lin_Result.bthreshold = (byte)Math.Max(CP.IdecodChannel_nMin - 3, 0);//半个bit的宽度
             LIN_RESULT_DETAILED lin_Result_Detailed;
             int Comprs_Count = CP.IdecodChannelsSubsectionPart_Comprs.Count;
