@@ -255,7 +255,7 @@ namespace DeCoderLibrary
                 return y.Key.CompareTo(x.Key);
             });
             float nBasenumber = 0;//筐的大小
-            float _nBasket = 0;//筐的数量
+            float _nWidthSum = 0;
             //筐1的次数
             KeyValuePair<int, int> _kv0 = KeyVals[0];
             // The starting base is the width that occurs most often, since KeyVals is sorted by
@@ -295,33 +295,33 @@ namespace DeCoderLibrary
                 }
             }
             //第一次筐计算，筐1-1
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 1, Idecod_CANBUSBaskets.Basket_1);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 1, Idecod_CANBUSBaskets.Basket_1);
             //如果筐1不为0
             if (Idecod_CANBUSBaskets.Basket_1.Basket.Count > 0)
             {
                 //如果筐1-1的数量大于零，则更新筐大小，更新筐大小
-                nBasenumber = _nBasket / Idecod_CANBUSBaskets.Basket_1.Basket.Count;
+                nBasenumber = _nWidthSum / Idecod_CANBUSBaskets.Basket_1.Basket.Count;
                 //保存
                 Idecod_CANBUSBaskets.nBasenumber = nBasenumber;
                 //根据新的筐的大小继续进行计算，筐1-2
-                _nBasket = FunInlineBasket(nBasenumber, _nCount, 2, Idecod_CANBUSBaskets.Basket_2);
+                _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 2, Idecod_CANBUSBaskets.Basket_2);
             }
             //筐1-3
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 3, Idecod_CANBUSBaskets.Basket_3);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 3, Idecod_CANBUSBaskets.Basket_3);
             //筐1-4
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 4, Idecod_CANBUSBaskets.Basket_4);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 4, Idecod_CANBUSBaskets.Basket_4);
             //筐1-5
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 5, Idecod_CANBUSBaskets.Basket_5);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 5, Idecod_CANBUSBaskets.Basket_5);
             //筐1-6
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 6, Idecod_CANBUSBaskets.Basket_6);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 6, Idecod_CANBUSBaskets.Basket_6);
             //筐1-7
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 7, Idecod_CANBUSBaskets.Basket_7);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 7, Idecod_CANBUSBaskets.Basket_7);
             //筐1-8
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 8, Idecod_CANBUSBaskets.Basket_8);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 8, Idecod_CANBUSBaskets.Basket_8);
             //筐1-9
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 9, Idecod_CANBUSBaskets.Basket_9);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 9, Idecod_CANBUSBaskets.Basket_9);
             //筐1-10
-            _nBasket = FunInlineBasket(nBasenumber, _nCount, 10, Idecod_CANBUSBaskets.Basket_10);
+            _nWidthSum = FunInlineBasket(nBasenumber, _nCount, 10, Idecod_CANBUSBaskets.Basket_10);
             //处理筐1中不存在的值
             if (Idecod_CANBUSBaskets.Basket_1.Basket.Count > 0)
             {
@@ -2577,9 +2577,9 @@ namespace DeCoderLibrary
             ref bool sIsScreenPx)
         {
 
-            int n0 = 0;
-            int n1 = 0;
-            int n2 = 0;
+            int cn_s = 0;
+            int cn_d = 0;
+            int offset = 0;
             // The span lies fully inside the window.
             if (n_s >= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart
                 && n_d <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd)
@@ -2593,14 +2593,14 @@ namespace DeCoderLibrary
                  * 
                  */
                 //这表示起始和结束均为正常状态
-                n0 = n_s;
-                n1 = n_d;
-                n2 = n0 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                cn_s = n_s;
+                cn_d = n_d;
+                offset = cn_s - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_s
-                    = n2 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
-                n2 = n1 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    = offset * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
+                offset = cn_d - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_e
-                    = n2 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
+                    = offset * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
                 sIsScreenPx = true;
             }
             else if (n_s < IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart
@@ -2613,12 +2613,12 @@ namespace DeCoderLibrary
                  * 初级条件：d - s > 0
                  * 
                  */
-                n0 = 0;
-                n1 = n_d;
+                cn_s = 0;
+                cn_d = n_d;
                 nXpx_s = 0 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
-                n2 = n1 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                offset = cn_d - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_e
-                    = n2 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
+                    = offset * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
                 sIsScreenPx = true;
             }
             else if (n_s <= IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd
@@ -2630,14 +2630,14 @@ namespace DeCoderLibrary
                  * 初级条件：d - s > 0
                  * 
                  */
-                n0 = Math.Max(n_s, IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
-                n1 = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
-                n2 = n0 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                cn_s = Math.Max(n_s, IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart);
+                cn_d = IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferEnd;
+                offset = cn_s - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_s
-                    = n2 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
-                n2 = n1 - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
+                    = offset * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
+                offset = cn_d - IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_bufferStart;
                 nXpx_e
-                    = n2 * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
+                    = offset * IdecodChannelsSubsectionToScreenPixel.IdecodChannelsSubsectionToScreenPixel__nXpx_screen_1Px;
                 sIsScreenPx = true;
             }
             else
